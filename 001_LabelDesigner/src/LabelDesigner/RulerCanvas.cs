@@ -1,0 +1,87 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Com.Renvonex.Designer.Components;
+using Com.Renvonex.Designer.Environment.Settings;
+
+namespace LabelDesigner
+{
+    /// <summary>
+    /// Canvas with horizontal and vertical rulers along the top and left edges, each offset by the
+    /// ruler thickness so they don't overlap.
+    /// </summary>
+    internal abstract class RulerCanvas : RubberBandCanvas
+    {
+        protected readonly RulerControl horizontalGuide
+            = new RulerControl
+            {
+                Orientation = Orientation.Horizontal,
+                Location = new Point(RulerControl.Thickness, 0)
+            };
+
+        protected readonly RulerControl verticalGuide
+            = new RulerControl
+            {
+                Orientation = Orientation.Vertical,
+                Location = new Point(0, RulerControl.Thickness)
+            };
+
+        protected RulerCanvas()
+        {
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+
+            horizontalGuide.DrawWithUnit(e, CurrentLabel.UOM);
+            verticalGuide.DrawWithUnit(e, CurrentLabel.UOM);
+
+            // Short marks on both rulers follow the pointer, and only while it is inside the
+            // client area.
+            var cursorLocation = PointToClient(Cursor.Position);
+
+            if (ClientRectangle.Contains(cursorLocation))
+            {
+                e.Graphics.DrawLine(Pens.DarkGray, new Point(cursorLocation.X, 0), new Point(cursorLocation.X, RulerControl.Thickness));
+                e.Graphics.DrawLine(Pens.DarkGray, new Point(0, cursorLocation.Y), new Point(RulerControl.Thickness, cursorLocation.Y));
+            }
+
+            // Fill UL rectangle with solid color (cover both rulers UL corners)
+            e.Graphics.FillRectangle(SystemBrushes.Control, new Rectangle(0, 0, horizontalGuide.Left, verticalGuide.Top));
+        }
+
+        public override Com.Renvonex.Designer.Components.CLabel CurrentLabel
+        {
+            get => base.CurrentLabel;
+            set
+            {
+                base.CurrentLabel = value;
+
+                // Both rulers follow the new label so their scales line up with it.
+                horizontalGuide.Target =
+                    verticalGuide.Target = LabelWrapper;
+            }
+        }
+
+        public override double Zoom
+        {
+            get => base.Zoom;
+            set
+            {
+                base.Zoom = value;
+
+                horizontalGuide.Scale = value;
+                verticalGuide.Scale = value;
+            }
+        }
+
+        protected override void OnResize(System.EventArgs e)
+        {
+            base.OnResize(e);
+
+            // Each ruler stretches to the far edge, less the offset at its start.
+            horizontalGuide.Width = Width - horizontalGuide.Left;
+            verticalGuide.Height = Height - verticalGuide.Top;
+        }
+    }
+}
