@@ -498,8 +498,8 @@ namespace App {
         public static bool SaveDocument(XmlDocument document) {
 
             try {
-                // Fails and returns false if the folder does not exist yet, since Save does not
-                // create directories.
+                // Save does not create directories, so the folder is made first when missing.
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(configPath));
                 document.Save(configPath);
                 return true;
             } catch(Exception) {

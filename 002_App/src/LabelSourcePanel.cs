@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Plugins;
+using LabelDesigner;
 using Com.Renvonex.Designer.Plugins.Moca.ORM;
 using log4net;
 using Newtonsoft.Json.Linq;
@@ -47,7 +48,7 @@ namespace App
         /// uses as its minimum. The server's installed version is compared against it until
         /// CheckVersion reports a newer release.
         /// </summary>
-        private Version availableVersion = Version.Parse(StringTable.LoadString(5630));
+        private Version availableVersion = Version.Parse(StringTable.DecodeString(5630));
         private Com.Renvonex.Designer.Plugins.ILabel label;
         private ServerConnection serverParameters;
 
@@ -327,7 +328,7 @@ namespace App
 
                 // The version view's result is read by Completed_ServerVersionRetrieved, which
                 // looks for the matching row by column name.
-                return await client.ExecuteViewAsync(StringTable.LoadString(12550), cancellationToken, null);
+                return await client.ExecuteViewAsync(StringTable.DecodeString(12550), cancellationToken, null);
             }
         }
 
@@ -344,9 +345,9 @@ namespace App
                 {
                     // Rows are matched by a key column. The version is read from another column of
                     // the same row.
-                    if (row.Field<string>(StringTable.LoadString(5517)).Equals(StringTable.LoadString(5524)))
+                    if (row.Field<string>(StringTable.DecodeString(5517)).Equals(StringTable.DecodeString(5524)))
                     {
-                        var installedVersion = Version.Parse(row.Field<string>(StringTable.LoadString(4009)));
+                        var installedVersion = Version.Parse(row.Field<string>(StringTable.DecodeString(4009)));
 
                         Program.InvokeIfRequired(this, () =>
                         {
@@ -357,7 +358,7 @@ namespace App
                             {
                                 // A newer version is available.
                                 pbxLabelZoomStatus.Image = ImageResources.StatusUpdate_16x;
-                                toolTip.SetToolTip(pbxLabelZoomStatus, StringTable.LoadString(12517) + availableVersion.ToString());
+                                toolTip.SetToolTip(pbxLabelZoomStatus, StringTable.DecodeString(12517) + availableVersion.ToString());
                             }
                             else
                             {
@@ -395,7 +396,7 @@ namespace App
                         Program.InvokeIfRequired(this, () => MessageBox.Show(this, error.Message, null, MessageBoxButtons.OK, MessageBoxIcon.Warning));
                     }
 
-                    log.Warn(StringTable.LoadString(5575), ex);
+                    log.Warn(StringTable.DecodeString(5575), ex);
                 }
             }
         }
@@ -422,12 +423,12 @@ namespace App
                     {
                         DocumentLabelFormat documentLabelFormat = new DocumentLabelFormat()
                         {
-                            LabelFormat = labelFormatRow.Field<string>(StringTable.LoadString(12930)),
-                            DocumentType = labelFormatRow.Field<string>(StringTable.LoadString(12943)),
-                            Description = labelFormatRow.Field<string>(StringTable.LoadString(12958)),
-                            Mode = labelFormatRow.Field<DocumentLabelFormat.LabelZoomMode>(StringTable.LoadString(12971)),
-                            DataCommand = labelFormatRow.Field<string>(StringTable.LoadString(12986)),
-                            CloudLabelId = labelFormatRow.Field<string>(StringTable.LoadString(13009))
+                            LabelFormat = labelFormatRow.Field<string>(StringTable.DecodeString(12930)),
+                            DocumentType = labelFormatRow.Field<string>(StringTable.DecodeString(12943)),
+                            Description = labelFormatRow.Field<string>(StringTable.DecodeString(12958)),
+                            Mode = labelFormatRow.Field<DocumentLabelFormat.ZaltaVikMode>(StringTable.DecodeString(12971)),
+                            DataCommand = labelFormatRow.Field<string>(StringTable.DecodeString(12986)),
+                            CloudLabelId = labelFormatRow.Field<string>(StringTable.DecodeString(13009))
                         };
 
                         // Arguments are fetched once per distinct document type in each load, even
@@ -439,14 +440,14 @@ namespace App
                             try
                             {
                                 // New external document type not loaded before.
-                                var response2 = await client.ExecuteViewAsync($"LIST_EXTERNAL_DOC_TYPE_ARGUMENTS {documentLabelFormat.DocumentType}{StringTable.LoadString(166)}", cancellationToken, null);
+                                var response2 = await client.ExecuteViewAsync($"LIST_EXTERNAL_DOC_TYPE_ARGUMENTS {documentLabelFormat.DocumentType}{StringTable.DecodeString(166)}", cancellationToken, null);
 
                                 foreach (DataRow row2 in response2.ResponseData.Rows)
                                 {
                                     ArgumentDefinition docTypeParameter = new ArgumentDefinition()
                                     {
-                                        ArgumentName = row2.Field<string>(StringTable.LoadString(13133)),
-                                        ArgumentRequired = row2.Field<int>(StringTable.LoadString(13156)) == 1
+                                        ArgumentName = row2.Field<string>(StringTable.DecodeString(13133)),
+                                        ArgumentRequired = row2.Field<int>(StringTable.DecodeString(13156)) == 1
                                     };
 
                                     docTypeParameters.Add(docTypeParameter);
@@ -508,8 +509,8 @@ namespace App
             {
                 // The label text is parsed against this minimum. The fallback from entry 5641 is
                 // kept when the label does not hold a version, such as the offline text.
-                var minLabelZoomVersion = Version.Parse(StringTable.LoadString(5630));
-                var parsedVersion = Version.Parse(StringTable.LoadString(5641));
+                var minLabelZoomVersion = Version.Parse(StringTable.DecodeString(5630));
+                var parsedVersion = Version.Parse(StringTable.DecodeString(5641));
 
                 try
                 {
@@ -604,7 +605,7 @@ namespace App
                         // The set is wrapped in a BindingSource so the combo box lists the formats
                         // in the set's sorted order.
                         cbbLabelFormat.DataSource = new BindingSource(_savedDocumentLabelFormat, null);
-                        cbbLabelFormat.ValueMember = StringTable.LoadString(7772);
+                        cbbLabelFormat.ValueMember = StringTable.DecodeString(7772);
                         cbbLabelFormat.DisplayMember = string.Empty;
                         cbbLabelFormat.SelectedValueChanged += Changed_Selection;
                         // This runs on the UI thread, after binding, so the selection applies to
@@ -644,7 +645,7 @@ namespace App
                             // SaveLabelFormat writes. The user is offered to convert the format.
                             if ((int)documentLabelFormat.Mode < 2)
                             {
-                                if (MessageBox.Show(StringTable.LoadString(5951), null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                                if (MessageBox.Show(StringTable.DecodeString(5951), null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
                                     EditLabelFormat(documentLabelFormat, true);
                                 }
@@ -656,7 +657,7 @@ namespace App
 
                     // No format exists for this label, so the user is offered to create one for
                     // it.
-                    if (MessageBox.Show(cbbLabelFormat, StringTable.LoadString(6203) + label.LabelName + StringTable.LoadString(6294), null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    if (MessageBox.Show(cbbLabelFormat, StringTable.DecodeString(6203) + label.LabelName + StringTable.DecodeString(6294), null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         EditLabelFormat(null, true);
                     }
@@ -744,15 +745,15 @@ namespace App
 
                 IDictionary<string, object> parameters = new SortedDictionary<string, object>()
                 {
-                    { StringTable.LoadString(12930), dialog.LabelName },
-                    { StringTable.LoadString(12943), dialog.DocumentTypeId },
-                    { StringTable.LoadString(12958), dialog.Description },
-                    { StringTable.LoadString(12971), dialog.IsPassThrough ? 2 : 0 },
-                    { StringTable.LoadString(12986), dialog.DataCommand },
-                    { StringTable.LoadString(13178), argNames.ToString() }
+                    { StringTable.DecodeString(12930), dialog.LabelName },
+                    { StringTable.DecodeString(12943), dialog.DocumentTypeId },
+                    { StringTable.DecodeString(12958), dialog.Description },
+                    { StringTable.DecodeString(12971), dialog.IsPassThrough ? 2 : 0 },
+                    { StringTable.DecodeString(12986), dialog.DataCommand },
+                    { StringTable.DecodeString(13178), argNames.ToString() }
                 };
 
-                return await client.ExecuteViewAsync(StringTable.LoadString(13187), cancellationToken, parameters);
+                return await client.ExecuteViewAsync(StringTable.DecodeString(13187), cancellationToken, parameters);
             }
         }
 
@@ -779,7 +780,7 @@ namespace App
 
             // With no format selected, there is nothing to edit, so the user gets a warning
             // instead of an empty dialog.
-            DialogResult r = MessageBox.Show(StringTable.LoadString(6357), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            DialogResult r = MessageBox.Show(StringTable.DecodeString(6357), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>
@@ -794,7 +795,7 @@ namespace App
             {
                 pbxLabelZoomStatus.Image = ImageResources.DatabaseOffline_16x;
                 toolTip.SetToolTip(pbxLabelZoomStatus, message);
-                lblLabelZoomVersion.Text = StringTable.LoadString(7205);
+                lblLabelZoomVersion.Text = StringTable.DecodeString(7205);
             });
         }
 
@@ -804,8 +805,8 @@ namespace App
         private void ShowAuthenticationFailure()
         {
             pbxLabelZoomStatus.Image = ImageResources.StatusHelp_16x;
-            toolTip.SetToolTip(pbxLabelZoomStatus, StringTable.LoadString(7483));
-            lblLabelZoomVersion.Text = StringTable.LoadString(7745);
+            toolTip.SetToolTip(pbxLabelZoomStatus, StringTable.DecodeString(7483));
+            lblLabelZoomVersion.Text = StringTable.DecodeString(7745);
         }
 
         /// <summary>
@@ -882,12 +883,12 @@ namespace App
             this.rdbnClone.Checked = true;
             this.tlbSourceMode.SetColumnSpan(this.rdbnClone, 2);
             this.rdbnClone.Location = new Point(3, 3);
-            this.rdbnClone.Name = StringTable.LoadString(6406);
+            this.rdbnClone.Name = StringTable.DecodeString(6406);
             this.rdbnClone.Size = new Size(211, 17);
             this.rdbnClone.TabIndex = 0;
             this.rdbnClone.TabStop = true;
-            this.rdbnClone.Text = StringTable.LoadString(6429);
-            this.toolTip.SetToolTip(this.rdbnClone, StringTable.LoadString(6500));
+            this.rdbnClone.Text = StringTable.DecodeString(6429);
+            this.toolTip.SetToolTip(this.rdbnClone, StringTable.DecodeString(6500));
             this.rdbnClone.UseVisualStyleBackColor = true;
             this.rdbnClone.CheckedChanged += new EventHandler(this.Checked_LabelModeChanged);
             // 
@@ -896,11 +897,11 @@ namespace App
             this.rdbnSolid.AutoSize = true;
             this.tlbSourceMode.SetColumnSpan(this.rdbnSolid, 2);
             this.rdbnSolid.Location = new Point(3, 26);
-            this.rdbnSolid.Name = StringTable.LoadString(6638);
+            this.rdbnSolid.Name = StringTable.DecodeString(6638);
             this.rdbnSolid.Size = new Size(152, 17);
             this.rdbnSolid.TabIndex = 1;
-            this.rdbnSolid.Text = StringTable.LoadString(6663);
-            this.toolTip.SetToolTip(this.rdbnSolid, StringTable.LoadString(6712));
+            this.rdbnSolid.Text = StringTable.DecodeString(6663);
+            this.toolTip.SetToolTip(this.rdbnSolid, StringTable.DecodeString(6712));
             this.rdbnSolid.UseVisualStyleBackColor = true;
             this.rdbnSolid.CheckedChanged += new EventHandler(this.Checked_NewLabelChanged);
             // 
@@ -911,10 +912,10 @@ namespace App
             this.btnRefreshLabelFormats.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.btnRefreshLabelFormats.Image = ImageResources.Refresh_grey_16x;
             this.btnRefreshLabelFormats.Location = new Point(147, 3);
-            this.btnRefreshLabelFormats.Name = StringTable.LoadString(5162);
+            this.btnRefreshLabelFormats.Name = StringTable.DecodeString(5162);
             this.btnRefreshLabelFormats.Size = new Size(22, 22);
             this.btnRefreshLabelFormats.TabIndex = 3;
-            this.toolTip.SetToolTip(this.btnRefreshLabelFormats, StringTable.LoadString(6848));
+            this.toolTip.SetToolTip(this.btnRefreshLabelFormats, StringTable.DecodeString(6848));
             this.btnRefreshLabelFormats.UseVisualStyleBackColor = true;
             this.btnRefreshLabelFormats.Click += new EventHandler(this.Clicked_GetLabelInfo);
             // 
@@ -925,10 +926,10 @@ namespace App
             this.btnRefreshDataCommand.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.btnRefreshDataCommand.Image = ImageResources.Refresh_grey_16x;
             this.btnRefreshDataCommand.Location = new Point(173, 3);
-            this.btnRefreshDataCommand.Name = StringTable.LoadString(6905);
+            this.btnRefreshDataCommand.Name = StringTable.DecodeString(6905);
             this.btnRefreshDataCommand.Size = new Size(22, 22);
             this.btnRefreshDataCommand.TabIndex = 7;
-            this.toolTip.SetToolTip(this.btnRefreshDataCommand, StringTable.LoadString(6948));
+            this.toolTip.SetToolTip(this.btnRefreshDataCommand, StringTable.DecodeString(6948));
             this.btnRefreshDataCommand.UseVisualStyleBackColor = true;
             // 
             // btnEditLabelFormat
@@ -938,11 +939,11 @@ namespace App
             this.btnEditLabelFormat.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.btnEditLabelFormat.Image = ImageResources.Edit_grey_16x;
             this.btnEditLabelFormat.Location = new Point(175, 3);
-            this.btnEditLabelFormat.Name = StringTable.LoadString(6999);
+            this.btnEditLabelFormat.Name = StringTable.DecodeString(6999);
             this.btnEditLabelFormat.Size = new Size(22, 22);
             this.btnEditLabelFormat.TabIndex = 4;
             this.btnEditLabelFormat.TextImageRelation = TextImageRelation.ImageBeforeText;
-            this.toolTip.SetToolTip(this.btnEditLabelFormat, StringTable.LoadString(7032));
+            this.toolTip.SetToolTip(this.btnEditLabelFormat, StringTable.DecodeString(7032));
             this.btnEditLabelFormat.UseVisualStyleBackColor = true;
             this.btnEditLabelFormat.Click += new EventHandler(this.Clicked_EditLabelFormat);
             // 
@@ -954,11 +955,11 @@ namespace App
             this.grpLabelZoomVersion.Dock = DockStyle.Fill;
             this.grpLabelZoomVersion.Location = new Point(3, 3);
             this.grpLabelZoomVersion.MinimumSize = new Size(0, 36);
-            this.grpLabelZoomVersion.Name = StringTable.LoadString(7081);
+            this.grpLabelZoomVersion.Name = StringTable.DecodeString(7081);
             this.grpLabelZoomVersion.Size = new Size(224, 36);
             this.grpLabelZoomVersion.TabIndex = 3;
             this.grpLabelZoomVersion.TabStop = false;
-            this.grpLabelZoomVersion.Text = StringTable.LoadString(7116);
+            this.grpLabelZoomVersion.Text = StringTable.DecodeString(7116);
             // 
             // tlbLabelZoomVersion
             // 
@@ -971,7 +972,7 @@ namespace App
             this.tlbLabelZoomVersion.ForeColor = SystemColors.ControlDarkDark;
             this.tlbLabelZoomVersion.Location = new Point(3, 16);
             this.tlbLabelZoomVersion.MinimumSize = new Size(0, 16);
-            this.tlbLabelZoomVersion.Name = StringTable.LoadString(7147);
+            this.tlbLabelZoomVersion.Name = StringTable.DecodeString(7147);
             this.tlbLabelZoomVersion.RowCount = 1;
             this.tlbLabelZoomVersion.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             this.tlbLabelZoomVersion.Size = new Size(218, 17);
@@ -983,10 +984,10 @@ namespace App
             this.lblLabelZoomVersion.AutoSize = true;
             this.lblLabelZoomVersion.ForeColor = SystemColors.ControlText;
             this.lblLabelZoomVersion.Location = new Point(19, 2);
-            this.lblLabelZoomVersion.Name = StringTable.LoadString(7166);
+            this.lblLabelZoomVersion.Name = StringTable.DecodeString(7166);
             this.lblLabelZoomVersion.Size = new Size(100, 13);
             this.lblLabelZoomVersion.TabIndex = 3;
-            this.lblLabelZoomVersion.Text = StringTable.LoadString(7205);
+            this.lblLabelZoomVersion.Text = StringTable.DecodeString(7205);
             // 
             // pbxLabelZoomStatus
             // 
@@ -995,7 +996,7 @@ namespace App
             this.pbxLabelZoomStatus.Location = new Point(0, 0);
             this.pbxLabelZoomStatus.Margin = new Padding(0);
             this.pbxLabelZoomStatus.MinimumSize = new Size(16, 16);
-            this.pbxLabelZoomStatus.Name = StringTable.LoadString(7232);
+            this.pbxLabelZoomStatus.Name = StringTable.DecodeString(7232);
             this.pbxLabelZoomStatus.Size = new Size(16, 17);
             this.pbxLabelZoomStatus.SizeMode = PictureBoxSizeMode.CenterImage;
             this.pbxLabelZoomStatus.TabIndex = 0;
@@ -1009,7 +1010,7 @@ namespace App
             this.tlbMain.Controls.Add(this.grpLabelZoomVersion, 0, 0);
             this.tlbMain.Dock = DockStyle.Fill;
             this.tlbMain.Location = new Point(0, 0);
-            this.tlbMain.Name = StringTable.LoadString(4934);
+            this.tlbMain.Name = StringTable.DecodeString(4934);
             this.tlbMain.RowCount = 2;
             this.tlbMain.RowStyles.Add(new RowStyle());
             this.tlbMain.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
@@ -1021,11 +1022,11 @@ namespace App
             this.grpSourceMode.Controls.Add(this.tlbSourceMode);
             this.grpSourceMode.Dock = DockStyle.Fill;
             this.grpSourceMode.Location = new Point(3, 45);
-            this.grpSourceMode.Name = StringTable.LoadString(7251);
+            this.grpSourceMode.Name = StringTable.DecodeString(7251);
             this.grpSourceMode.Size = new Size(224, 144);
             this.grpSourceMode.TabIndex = 2;
             this.grpSourceMode.TabStop = false;
-            this.grpSourceMode.Text = StringTable.LoadString(7274);
+            this.grpSourceMode.Text = StringTable.DecodeString(7274);
             // 
             // tlbSourceMode
             // 
@@ -1039,7 +1040,7 @@ namespace App
             this.tlbSourceMode.Controls.Add(this.tlbNamePrefix, 1, 4);
             this.tlbSourceMode.Dock = DockStyle.Fill;
             this.tlbSourceMode.Location = new Point(3, 16);
-            this.tlbSourceMode.Name = StringTable.LoadString(7303);
+            this.tlbSourceMode.Name = StringTable.DecodeString(7303);
             this.tlbSourceMode.RowCount = 6;
             this.tlbSourceMode.RowStyles.Add(new RowStyle());
             this.tlbSourceMode.RowStyles.Add(new RowStyle());
@@ -1065,7 +1066,7 @@ namespace App
             this.tlbUserDefinedDocType.Location = new Point(20, 46);
             this.tlbUserDefinedDocType.Margin = new Padding(0);
             this.tlbUserDefinedDocType.MinimumSize = new Size(200, 28);
-            this.tlbUserDefinedDocType.Name = StringTable.LoadString(5081);
+            this.tlbUserDefinedDocType.Name = StringTable.DecodeString(5081);
             this.tlbUserDefinedDocType.RowCount = 1;
             this.tlbUserDefinedDocType.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             this.tlbUserDefinedDocType.Size = new Size(200, 28);
@@ -1076,7 +1077,7 @@ namespace App
             this.cbbLabelFormat.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             this.cbbLabelFormat.FormattingEnabled = true;
             this.cbbLabelFormat.Location = new Point(3, 3);
-            this.cbbLabelFormat.Name = StringTable.LoadString(5106);
+            this.cbbLabelFormat.Name = StringTable.DecodeString(5106);
             this.cbbLabelFormat.Size = new Size(138, 21);
             this.cbbLabelFormat.TabIndex = 2;
             this.cbbLabelFormat.SelectedIndexChanged += new EventHandler(this.Changed_LabelFormatIndex);
@@ -1088,11 +1089,11 @@ namespace App
             this.tlbSourceMode.SetColumnSpan(this.rdbnDuctTape, 2);
             this.rdbnDuctTape.Enabled = false;
             this.rdbnDuctTape.Location = new Point(3, 77);
-            this.rdbnDuctTape.Name = StringTable.LoadString(7326);
+            this.rdbnDuctTape.Name = StringTable.DecodeString(7326);
             this.rdbnDuctTape.Size = new Size(141, 17);
             this.rdbnDuctTape.TabIndex = 5;
             this.rdbnDuctTape.TabStop = true;
-            this.rdbnDuctTape.Text = StringTable.LoadString(7349);
+            this.rdbnDuctTape.Text = StringTable.DecodeString(7349);
             this.rdbnDuctTape.UseVisualStyleBackColor = true;
             this.rdbnDuctTape.CheckedChanged += new EventHandler(this.Checked_DuctTapeLabelChanged);
             // 
@@ -1109,7 +1110,7 @@ namespace App
             this.tlbNamePrefix.Enabled = false;
             this.tlbNamePrefix.Location = new Point(20, 97);
             this.tlbNamePrefix.Margin = new Padding(0);
-            this.tlbNamePrefix.Name = StringTable.LoadString(7390);
+            this.tlbNamePrefix.Name = StringTable.DecodeString(7390);
             this.tlbNamePrefix.RowCount = 1;
             this.tlbNamePrefix.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             this.tlbNamePrefix.Size = new Size(198, 28);
@@ -1119,7 +1120,7 @@ namespace App
             // 
             this.txtDataCommand.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             this.txtDataCommand.Location = new Point(3, 4);
-            this.txtDataCommand.Name = StringTable.LoadString(7413);
+            this.txtDataCommand.Name = StringTable.DecodeString(7413);
             this.txtDataCommand.Size = new Size(164, 20);
             this.txtDataCommand.TabIndex = 6;
             // 
@@ -1131,7 +1132,7 @@ namespace App
             this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.Controls.Add(this.tlbMain);
             this.MinimumSize = new Size(230, 192);
-            this.Name = StringTable.LoadString(7442);
+            this.Name = StringTable.DecodeString(7442);
             this.Size = new Size(230, 192);
             this.Load += new EventHandler(this.Loaded_Control);
             this.grpLabelZoomVersion.ResumeLayout(false);

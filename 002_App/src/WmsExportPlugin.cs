@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Plugins;
+using LabelDesigner;
 using System.IO;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
@@ -32,99 +33,99 @@ namespace App
         private static readonly SortedDictionary<string, SortedDictionary<string, string>> CommonFields = new SortedDictionary<string, SortedDictionary<string, string>>
         {
             {
-                StringTable.LoadString(514), new SortedDictionary<string, string>
+                StringTable.DecodeString(514), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(531), StringTable.LoadString(556) },
-                    { StringTable.LoadString(569), StringTable.LoadString(596) },
-                    { StringTable.LoadString(609), StringTable.LoadString(630) },
-                    { StringTable.LoadString(643), StringTable.LoadString(664) },
-                    { StringTable.LoadString(679), StringTable.LoadString(664) },
-                    { StringTable.LoadString(710), StringTable.LoadString(743) },
-                    { StringTable.LoadString(756), StringTable.LoadString(771) },
-                    { StringTable.LoadString(794), StringTable.LoadString(771) }
+                    { StringTable.DecodeString(531), StringTable.DecodeString(556) },
+                    { StringTable.DecodeString(569), StringTable.DecodeString(596) },
+                    { StringTable.DecodeString(609), StringTable.DecodeString(630) },
+                    { StringTable.DecodeString(643), StringTable.DecodeString(664) },
+                    { StringTable.DecodeString(679), StringTable.DecodeString(664) },
+                    { StringTable.DecodeString(710), StringTable.DecodeString(743) },
+                    { StringTable.DecodeString(756), StringTable.DecodeString(771) },
+                    { StringTable.DecodeString(794), StringTable.DecodeString(771) }
                 }
             },
             {
-                StringTable.LoadString(825), new SortedDictionary<string, string>
+                StringTable.DecodeString(825), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(836), StringTable.LoadString(867) },
-                    { StringTable.LoadString(886), StringTable.LoadString(937) },
-                    { StringTable.LoadString(956), StringTable.LoadString(987) },
-                    { StringTable.LoadString(1006), StringTable.LoadString(1039) },
-                    { StringTable.LoadString(1058), StringTable.LoadString(1039) },
-                    { StringTable.LoadString(1109), StringTable.LoadString(1148) },
-                    { StringTable.LoadString(1161), StringTable.LoadString(1200) },
-                    { StringTable.LoadString(1213), StringTable.LoadString(1254) },
-                    { StringTable.LoadString(1267), StringTable.LoadString(1296) },
-                    { StringTable.LoadString(1309), StringTable.LoadString(1340) },
-                    { StringTable.LoadString(1353), StringTable.LoadString(1340) },
-                    { StringTable.LoadString(1378), StringTable.LoadString(1399) },
-                    { StringTable.LoadString(1412), StringTable.LoadString(1445) },
-                    { StringTable.LoadString(1458), StringTable.LoadString(1493) },
-                    { StringTable.LoadString(1512), StringTable.LoadString(1571) }
+                    { StringTable.DecodeString(836), StringTable.DecodeString(867) },
+                    { StringTable.DecodeString(886), StringTable.DecodeString(937) },
+                    { StringTable.DecodeString(956), StringTable.DecodeString(987) },
+                    { StringTable.DecodeString(1006), StringTable.DecodeString(1039) },
+                    { StringTable.DecodeString(1058), StringTable.DecodeString(1039) },
+                    { StringTable.DecodeString(1109), StringTable.DecodeString(1148) },
+                    { StringTable.DecodeString(1161), StringTable.DecodeString(1200) },
+                    { StringTable.DecodeString(1213), StringTable.DecodeString(1254) },
+                    { StringTable.DecodeString(1267), StringTable.DecodeString(1296) },
+                    { StringTable.DecodeString(1309), StringTable.DecodeString(1340) },
+                    { StringTable.DecodeString(1353), StringTable.DecodeString(1340) },
+                    { StringTable.DecodeString(1378), StringTable.DecodeString(1399) },
+                    { StringTable.DecodeString(1412), StringTable.DecodeString(1445) },
+                    { StringTable.DecodeString(1458), StringTable.DecodeString(1493) },
+                    { StringTable.DecodeString(1512), StringTable.DecodeString(1571) }
                 }
             },
             {
-                StringTable.LoadString(1590), new SortedDictionary<string, string>
+                StringTable.DecodeString(1590), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(1609), StringTable.LoadString(1632) },
-                    { StringTable.LoadString(1645), StringTable.LoadString(1632) },
-                    { StringTable.LoadString(1668), StringTable.LoadString(1632) },
-                    { StringTable.LoadString(1681), StringTable.LoadString(1632) },
-                    { StringTable.LoadString(1730), StringTable.LoadString(1757) },
-                    { StringTable.LoadString(1770), StringTable.LoadString(1797) },
-                    { StringTable.LoadString(1810), StringTable.LoadString(1841) },
-                    { StringTable.LoadString(1854), StringTable.LoadString(1897) },
-                    { StringTable.LoadString(1910), StringTable.LoadString(1949) },
-                    { StringTable.LoadString(1962), StringTable.LoadString(2005) },
-                    { StringTable.LoadString(2018), StringTable.LoadString(2057) },
-                    { StringTable.LoadString(2070), StringTable.LoadString(2113) },
-                    { StringTable.LoadString(2134), StringTable.LoadString(2113) },
-                    { StringTable.LoadString(2177), StringTable.LoadString(2194) },
-                    { StringTable.LoadString(2207), StringTable.LoadString(2228) },
-                    { StringTable.LoadString(2241), StringTable.LoadString(2228) },
-                    { StringTable.LoadString(2258), StringTable.LoadString(2289) },
-                    { StringTable.LoadString(2310), StringTable.LoadString(2343) }
+                    { StringTable.DecodeString(1609), StringTable.DecodeString(1632) },
+                    { StringTable.DecodeString(1645), StringTable.DecodeString(1632) },
+                    { StringTable.DecodeString(1668), StringTable.DecodeString(1632) },
+                    { StringTable.DecodeString(1681), StringTable.DecodeString(1632) },
+                    { StringTable.DecodeString(1730), StringTable.DecodeString(1757) },
+                    { StringTable.DecodeString(1770), StringTable.DecodeString(1797) },
+                    { StringTable.DecodeString(1810), StringTable.DecodeString(1841) },
+                    { StringTable.DecodeString(1854), StringTable.DecodeString(1897) },
+                    { StringTable.DecodeString(1910), StringTable.DecodeString(1949) },
+                    { StringTable.DecodeString(1962), StringTable.DecodeString(2005) },
+                    { StringTable.DecodeString(2018), StringTable.DecodeString(2057) },
+                    { StringTable.DecodeString(2070), StringTable.DecodeString(2113) },
+                    { StringTable.DecodeString(2134), StringTable.DecodeString(2113) },
+                    { StringTable.DecodeString(2177), StringTable.DecodeString(2194) },
+                    { StringTable.DecodeString(2207), StringTable.DecodeString(2228) },
+                    { StringTable.DecodeString(2241), StringTable.DecodeString(2228) },
+                    { StringTable.DecodeString(2258), StringTable.DecodeString(2289) },
+                    { StringTable.DecodeString(2310), StringTable.DecodeString(2343) }
                 }
             },
             {
-                StringTable.LoadString(2356), new SortedDictionary<string, string>
+                StringTable.DecodeString(2356), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(2417), StringTable.LoadString(2446) },
-                    { StringTable.LoadString(2459), StringTable.LoadString(2446) },
-                    { StringTable.LoadString(2496), StringTable.LoadString(2525) },
-                    { StringTable.LoadString(2538), StringTable.LoadString(2571) },
-                    { StringTable.LoadString(2584), StringTable.LoadString(2609) },
-                    { StringTable.LoadString(2622), StringTable.LoadString(2643) },
-                    { StringTable.LoadString(2656), StringTable.LoadString(2687) },
-                    { StringTable.LoadString(2700), StringTable.LoadString(2723) },
-                    { StringTable.LoadString(2736), StringTable.LoadString(2757) },
-                    { StringTable.LoadString(2770), StringTable.LoadString(2793) },
-                    { StringTable.LoadString(2806), StringTable.LoadString(2841) },
-                    { StringTable.LoadString(2860), StringTable.LoadString(2891) },
-                    { StringTable.LoadString(2910), StringTable.LoadString(2937) },
-                    { StringTable.LoadString(2950), StringTable.LoadString(2975) },
-                    { StringTable.LoadString(2988), StringTable.LoadString(3015) },
-                    { StringTable.LoadString(3028), StringTable.LoadString(3067) },
-                    { StringTable.LoadString(3086), StringTable.LoadString(3121) },
-                    { StringTable.LoadString(3140), StringTable.LoadString(3163) },
-                    { StringTable.LoadString(3176), StringTable.LoadString(3197) },
-                    { StringTable.LoadString(3210), StringTable.LoadString(3233) },
-                    { StringTable.LoadString(3246), StringTable.LoadString(3281) },
-                    { StringTable.LoadString(3300), StringTable.LoadString(3331) }
+                    { StringTable.DecodeString(2417), StringTable.DecodeString(2446) },
+                    { StringTable.DecodeString(2459), StringTable.DecodeString(2446) },
+                    { StringTable.DecodeString(2496), StringTable.DecodeString(2525) },
+                    { StringTable.DecodeString(2538), StringTable.DecodeString(2571) },
+                    { StringTable.DecodeString(2584), StringTable.DecodeString(2609) },
+                    { StringTable.DecodeString(2622), StringTable.DecodeString(2643) },
+                    { StringTable.DecodeString(2656), StringTable.DecodeString(2687) },
+                    { StringTable.DecodeString(2700), StringTable.DecodeString(2723) },
+                    { StringTable.DecodeString(2736), StringTable.DecodeString(2757) },
+                    { StringTable.DecodeString(2770), StringTable.DecodeString(2793) },
+                    { StringTable.DecodeString(2806), StringTable.DecodeString(2841) },
+                    { StringTable.DecodeString(2860), StringTable.DecodeString(2891) },
+                    { StringTable.DecodeString(2910), StringTable.DecodeString(2937) },
+                    { StringTable.DecodeString(2950), StringTable.DecodeString(2975) },
+                    { StringTable.DecodeString(2988), StringTable.DecodeString(3015) },
+                    { StringTable.DecodeString(3028), StringTable.DecodeString(3067) },
+                    { StringTable.DecodeString(3086), StringTable.DecodeString(3121) },
+                    { StringTable.DecodeString(3140), StringTable.DecodeString(3163) },
+                    { StringTable.DecodeString(3176), StringTable.DecodeString(3197) },
+                    { StringTable.DecodeString(3210), StringTable.DecodeString(3233) },
+                    { StringTable.DecodeString(3246), StringTable.DecodeString(3281) },
+                    { StringTable.DecodeString(3300), StringTable.DecodeString(3331) }
                 }
             },
             {
-                StringTable.LoadString(3350), new SortedDictionary<string, string>
+                StringTable.DecodeString(3350), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(3365), StringTable.LoadString(3384) },
-                    { StringTable.LoadString(3397), StringTable.LoadString(3422) }
+                    { StringTable.DecodeString(3365), StringTable.DecodeString(3384) },
+                    { StringTable.DecodeString(3397), StringTable.DecodeString(3422) }
                 }
             },
             {
-                StringTable.LoadString(3435), new SortedDictionary<string, string>
+                StringTable.DecodeString(3435), new SortedDictionary<string, string>
                 {
-                    { StringTable.LoadString(3450), StringTable.LoadString(3485) }
+                    { StringTable.DecodeString(3450), StringTable.DecodeString(3485) }
                 }
             }
         };
@@ -140,7 +141,7 @@ namespace App
         {
             get
             {
-                return StringTable.LoadString(1);
+                return StringTable.DecodeString(1);
             }
         }
 
@@ -176,7 +177,7 @@ namespace App
             // The command is the formatted parameters, then a string-table fragment, then the
             // label's own command, then a closing fragment. If parameters is null,
             // FormatParameters throws before any request is sent.
-            var MyTask = await client.Execute(FormatParameters(parameters) + StringTable.LoadString(11441) + label.DataCommand + StringTable.LoadString(11448), null);
+            var MyTask = await client.Execute(FormatParameters(parameters) + StringTable.DecodeString(11441) + label.DataCommand + StringTable.DecodeString(11448), null);
             // Only the response table is added. If the call returns no result, reading
             // ResponseData throws NullReferenceException.
             dataSet.Tables.Add(MyTask.ResponseData);

@@ -139,6 +139,7 @@ namespace LabelDesigner {
             pluginCheckedListBox.SetItemChecked(0, true);
             LoadFiles(paths);
             foreach (IPlugin plugin in PluginLoader.Plugins) {
+                RegisterPlugin(plugin);
             }
         }
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Components;
-using Com.Renvonex.Designer.Environment.Settings;
 using Com.Renvonex.Designer.Plugins;
 
 namespace LabelDesigner
@@ -10,7 +9,7 @@ namespace LabelDesigner
     /// Canvas that lets Shift lock a move of the selection to one axis, measured against where the
     /// primary selection sat when the drag began.
     /// </summary>
-    internal abstract class DragSelectionCanvas : CanvasBase
+    internal abstract class DragSelectionCanvas : SelectionCanvas2
     {
         private AComponent anchorComponent;
 
@@ -52,7 +51,7 @@ namespace LabelDesigner
                 // When the pointer has moved less than SnapThreshold horizontally, the move is
                 // locked to the vertical axis; otherwise the selection's Y is pulled back to the
                 // anchor's.
-                if (Distance(mouseDownLocation.X, e.X) < SnapThreshold)
+                if (Distance(dragStartPoint.X, e.X) < SnapThreshold)
                 {
                     ConstrainDrag(Orientation.Vertical, e);
                 }
@@ -70,7 +69,7 @@ namespace LabelDesigner
 
                 // The same test on the other axis, so a small vertical movement locks the move to
                 // horizontal.
-                if (Distance(mouseDownLocation.Y, e.Y) < SnapThreshold)
+                if (Distance(dragStartPoint.Y, e.Y) < SnapThreshold)
                 {
                     ConstrainDrag(Orientation.Horizontal, e);
                 }
@@ -87,9 +86,9 @@ namespace LabelDesigner
                 Refresh();
                 // The flag is raised only around the base call, so base movement handling can tell
                 // that positions were already constrained here.
-                isConstrainedMove = true;
+                isUpdateSuspended = true;
                 base.OnMouseMove(e);
-                isConstrainedMove = false;
+                isUpdateSuspended = false;
             }
             else
             {

@@ -25,7 +25,7 @@ namespace LabelDesigner
             this.baseUrl = "https://" + host + "/";
         }
 
-        public async Task<ImageResult> FetchImageAsync(ILabelRequest request, CancellationToken cancellationToken)
+        public async Task<ImageResult> GetLabelImageAsync(ILabelRequest request, CancellationToken cancellationToken)
         {
             string labelData;
             using (ILabelDataClient dataClient = new LabelDataClient())

@@ -25,11 +25,11 @@ namespace LabelDesigner
             CLabel label = request.Label;
             String templateDataParam = string.Empty;
             // Without template data the query carries only the format.
-            if (request.TemplateData != null)
+            if (request.Payload != null)
             {
                 // Template data is sent as compact JSON and URL-encoded so it fits in a single
                 // query value.
-                String templateJson = request.TemplateData.ToString(Newtonsoft.Json.Formatting.None);
+                String templateJson = request.Payload.ToString(Newtonsoft.Json.Formatting.None);
                 templateDataParam = "&TEMPLATEDATA=" + HttpUtility.UrlEncode(templateJson);
             }
             String url = LabelApi.BaseUrl + "/Url?Format=pdf" + templateDataParam;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Components;
-using Com.Renvonex.Designer.Environment.Settings;
 using Com.Renvonex.Designer.Plugins;
 
 namespace LabelDesigner
@@ -11,7 +10,7 @@ namespace LabelDesigner
     /// Canvas that draws the rubber-band selection rectangle and outlines the components it would
     /// select.
     /// </summary>
-    internal abstract class RubberBandCanvas : CanvasBase
+    internal abstract class RubberBandCanvas : DragSelectionCanvas
     {
         protected RubberBandCanvas()
         {
@@ -30,17 +29,17 @@ namespace LabelDesigner
             {
                 // The band is drawn only when no component is being dragged or resized, because
                 // both of those also use the mouse positions.
-                if (!isDraggingComponent && !isResizingComponent)
+                if (!isMoving && !isResizeStarted)
                 {
                     // Draw a selection rectangle
                     var selection = new Rectangle(
-                        Math.Min(mouseDownLocation.X, mouseLocation.X),
-                        Math.Min(mouseDownLocation.Y, mouseLocation.Y),
-                        Math.Abs(mouseDownLocation.X - mouseLocation.X),
-                        Math.Abs(mouseDownLocation.Y - mouseLocation.Y));
+                        Math.Min(dragStartPoint.X, dragCurrentPoint.X),
+                        Math.Min(dragStartPoint.Y, dragCurrentPoint.Y),
+                        Math.Abs(dragStartPoint.X - dragCurrentPoint.X),
+                        Math.Abs(dragStartPoint.Y - dragCurrentPoint.Y));
 
                     // Highlight all components that are within selection rectangle
-                    foreach (ILabelComponent ic in CurrentLabel.MainContainer.GetControls())
+                    foreach (ILabelComponent ic in LabelComponent.MainContainer.GetControls())
                     {
                         var component = (AComponent)ic;
                         var bounds = GetComponentBounds(component);

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Components;
-using Com.Renvonex.Designer.Environment.Settings;
 
 namespace LabelDesigner
 {
@@ -33,8 +32,8 @@ namespace LabelDesigner
         {
             base.OnPaint(e);
 
-            horizontalGuide.DrawWithUnit(e, CurrentLabel.UOM);
-            verticalGuide.DrawWithUnit(e, CurrentLabel.UOM);
+            horizontalGuide.DrawWithUnit(e, LabelComponent.UOM);
+            verticalGuide.DrawWithUnit(e, LabelComponent.UOM);
 
             // Short marks on both rulers follow the pointer, and only while it is inside the
             // client area.
@@ -50,12 +49,12 @@ namespace LabelDesigner
             e.Graphics.FillRectangle(SystemBrushes.Control, new Rectangle(0, 0, horizontalGuide.Left, verticalGuide.Top));
         }
 
-        public override Com.Renvonex.Designer.Components.CLabel CurrentLabel
+        public override Com.Renvonex.Designer.Components.CLabel LabelComponent
         {
-            get => base.CurrentLabel;
+            get => base.LabelComponent;
             set
             {
-                base.CurrentLabel = value;
+                base.LabelComponent = value;
 
                 // Both rulers follow the new label so their scales line up with it.
                 horizontalGuide.Target =

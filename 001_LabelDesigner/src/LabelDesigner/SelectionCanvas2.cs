@@ -370,6 +370,50 @@ namespace LabelDesigner
 			}
 		}
 
+		/// <summary>
+		/// Pixels the pointer may stray from the press point on one axis before a Shift move stops
+		/// being locked to the other axis.
+		/// </summary>
+		protected const int SnapThreshold = 8;
+
+		/// <summary>
+		/// Pen of the alignment guides drawn while a Shift move keeps an edge in line.
+		/// </summary>
+		protected static readonly Pen GuidePen = new Pen(Color.Magenta, 1f) { DashStyle = DashStyle.Dash };
+
+		/// <summary>
+		/// The canvas is editing a label with the mouse button held down.
+		/// </summary>
+		protected bool IsDesignMode
+		{
+			get { return LabelWrapper != null && isMouseDown; }
+		}
+
+		/// <summary>
+		/// The first selected component, or null with nothing selected.
+		/// </summary>
+		protected AComponent GetPrimarySelection()
+		{
+			return base.SelectedControls.FirstOrDefault() as AComponent;
+		}
+
+		protected static int Distance(int from, int to)
+		{
+			return Math.Abs(to - from);
+		}
+
+		/// <summary>
+		/// Moves the selection along one axis only, by the same step a plain move takes, and only
+		/// while a move is under way.
+		/// </summary>
+		protected void ConstrainDrag(Orientation orientation, MouseEventArgs mouseArgs)
+		{
+			if (isMouseDown && base.Cursor == Cursors.SizeAll)
+			{
+				MoveSelectedBy(orientation, mouseArgs);
+			}
+		}
+
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			// Swallows a bare Shift press during a resize, so the key that turns on aspect locking

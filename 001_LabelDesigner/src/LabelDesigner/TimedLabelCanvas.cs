@@ -16,12 +16,12 @@ namespace LabelDesigner
         {
         }
 
-        public override Com.Renvonex.Designer.Components.CLabel CurrentLabel
+        public override Com.Renvonex.Designer.Components.CLabel LabelComponent
         {
-            get => base.CurrentLabel;
+            get => base.LabelComponent;
             set
             {
-                base.CurrentLabel = value;
+                base.LabelComponent = value;
                 Refresh();
             }
         }
@@ -32,7 +32,7 @@ namespace LabelDesigner
             base.OnPaint(e);
             stopwatch.Stop();
 
-            DebugLog(StringTable.DecodeString(39953), stopwatch, false);
+            LogElapsedTime(StringTable.DecodeString(39953), stopwatch, false);
         }
 
         /// <summary>
@@ -45,12 +45,12 @@ namespace LabelDesigner
 
             foreach (var control in removed)
             {
-                CurrentLabel.MainContainer.GetControls().Remove(control);
+                LabelComponent.MainContainer.GetControls().Remove(control);
             }
 
             foreach (var component in added)
             {
-                CurrentLabel.MainContainer.AddControl(component);
+                LabelComponent.MainContainer.AddControl(component);
             }
 
             OnChanged(System.EventArgs.Empty);

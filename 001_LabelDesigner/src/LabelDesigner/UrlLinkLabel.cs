@@ -47,7 +47,7 @@ namespace LabelDesigner {
 			Control container = GlobalGraphicsHost.FindContainer(this);
 			// Logs the containing control's name joined to this control's name; with no container
 			// the prefix is null, which concatenates as nothing.
-			GlobalGraphicsHost.TrackEvent(eventName, ((container == null ? null : (container.Name)) + StringTable.DecodeString(36097)) + this.Name, null, default(int?));
+			LabelApi.TrackEvent(eventName, ((container == null ? null : (container.Name)) + StringTable.DecodeString(36097)) + this.Name, null, default(int?));
 			// Empty or null URL still logs the click but opens nothing.
 			if (!string.IsNullOrEmpty(URL)) {
 				OpenUrl(URL);

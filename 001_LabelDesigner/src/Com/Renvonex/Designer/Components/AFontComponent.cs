@@ -166,7 +166,7 @@ namespace Com.Renvonex.Designer.Components
             // Translation comes before rotation so the text turns about its own top-left corner
             // and not about the canvas origin.
             g.TranslateTransform(locationX, locationY);
-            if (Rotation != Rotation.ROTATION_NONE)
+            if (Rotation != Plugins.FieldRotation.ROTATION_NONE)
             {
                 g.RotateTransform((int)Rotation);
             }

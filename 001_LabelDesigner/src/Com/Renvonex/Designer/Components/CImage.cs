@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using LabelZoomStudioPlugin;
 using LabelDesigner;
 
 namespace Com.Renvonex.Designer.Components
@@ -21,7 +20,7 @@ namespace Com.Renvonex.Designer.Components
     {
         [Description("The image displayed on the label. Images will be converted to 2-color (black and white) at runtime. Remember to use an image with sufficient resolution for the print DPI (most thermal printers print at a resolution of at least 203 DPI).")]
         [Category("Appearance")]
-        public Image Image { get; set; } = Image.FromStream(new MemoryStream(Convert.FromBase64String(LabelZoomStudio.Properties.Resources.RenvoNex)));
+        public Image Image { get; set; } = Image.FromStream(new MemoryStream(Convert.FromBase64String(Properties.Resources.RenvoNex)));
 
         [Description("Skew the image horizontally (experimental). Values above 1.0 result in a wider image, values below 1.0 will result in skinnier image.")]
         [Category("Transformations")]
@@ -133,7 +132,7 @@ namespace Com.Renvonex.Designer.Components
 
             // Translation comes before rotation so the image turns about its top-left corner.
             g.TranslateTransform(locationX, locationY);
-            if (Rotation != Rotation.ROTATION_NONE)
+            if (Rotation != FieldRotation.ROTATION_NONE)
             {
                 g.RotateTransform((int)Rotation);
             }

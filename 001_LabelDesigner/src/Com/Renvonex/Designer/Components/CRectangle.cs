@@ -3,7 +3,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using LabelZoomStudioPlugin;
 using Com.Renvonex.Designer.Util;
 using System.Xml.Serialization;
 using LabelDesigner;

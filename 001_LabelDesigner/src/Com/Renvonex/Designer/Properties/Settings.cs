@@ -22,5 +22,22 @@ namespace Com.Renvonex.Designer.Properties
 				return Settings.defaultInstance;
 			}
 		}
+
+		/// <summary>
+		/// The designer's settings by name, as a JSON object of strings.
+		/// </summary>
+		[UserScopedSetting]
+		[DefaultSettingValue("{}")]
+		public string Values
+		{
+			get
+			{
+				return (string)this["Values"];
+			}
+			set
+			{
+				this["Values"] = value;
+			}
+		}
 	}
 }

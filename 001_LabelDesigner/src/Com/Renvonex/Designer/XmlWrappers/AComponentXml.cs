@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Com.Renvonex.Designer.Components;
+using Com.Renvonex.Designer.Plugins;
 
 namespace Com.Renvonex.Designer.XmlWrappers
 {
