@@ -305,11 +305,13 @@ namespace LabelDesigner {
             document.UpdateSettings.FilePath = path;
             document.Page.Tag = document;
             document.Page.Controls.Add(document.Canvas);
-            bottomTabControl.TabPages.Add(document.Page);
             document.Canvas.LabelComponent = label;
+            bottomTabControl.TabPages.Add(document.Page);
             document.Canvas.SelectionChanged += (s, e) => OnSelectionChanged(document);
-            document.Canvas.Changed += (s, e) => { propertyGrid.Refresh(); ShowSelectionState(document); };
+            document.Canvas.Changed += (s, e) => OnSelectionChanged(document);
             document.Canvas.KeyDown += OnCanvasKeyDown;
+            // The wheel scrolls the label up and down, with Shift left and right.
+            document.Canvas.MouseWheel += (s, e) => document.Canvas.ScrollBy(ModifierKeys == Keys.Shift ? ScrollOrientation.HorizontalScroll : ScrollOrientation.VerticalScroll, -e.Delta / 4);
             bottomTabControl.SelectedTab = document.Page;
             OnActiveDocumentChanged();
             return document;

@@ -34,7 +34,7 @@ namespace LabelDesigner
             ClientSize = new Size(900, 600);
             StartPosition = FormStartPosition.CenterParent;
 
-            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 380 };
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill };
             IPlugin plugin = FindPlugin(label.DataCommandLanguage);
             dataEditor = plugin?.GetDataEditor(label);
             if (dataEditor != null)
@@ -56,6 +56,7 @@ namespace LabelDesigner
             Controls.Add(split);
             Controls.Add(toolStrip);
             Controls.Add(statusStrip);
+            Load += (sender, e) => split.SplitterDistance = 380;
             Shown += (sender, e) => RefreshPreview(false);
             FormClosed += (sender, e) => cancellation?.Cancel();
         }

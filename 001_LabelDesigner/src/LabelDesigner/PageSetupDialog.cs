@@ -22,7 +22,7 @@ namespace LabelDesigner
         private readonly NumericUpDown topUpDown = NewNumber("topUpDown", 0);
         private readonly NumericUpDown bottomUpDown = NewNumber("bottomUpDown", 0);
 
-        public PageSetupDialog(string title) : this(title, new TableLayoutPanel { ColumnCount = 2, Padding = new Padding(8) })
+        public PageSetupDialog(string title) : this(title, new TableLayoutPanel { ColumnCount = 2, RowCount = 10, Padding = new Padding(8) })
         {
         }
 

@@ -41,6 +41,12 @@ namespace LabelDesigner
             BasicConfigurator.Configure(LogManager.GetRepository(Assembly.GetEntryAssembly()));
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // As on Windows, an error in a window's handler is shown and the designer goes on.
+            Application.ThreadException += (sender, e) =>
+            {
+                log.Error("Unhandled error in the designer window", e.Exception);
+                MessageBox.Show(e.Exception.Message, "Label Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            };
             try
             {
                 PluginLoader.LoadPlugins();

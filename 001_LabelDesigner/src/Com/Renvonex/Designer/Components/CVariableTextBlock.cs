@@ -170,9 +170,9 @@ namespace Com.Renvonex.Designer.Components
             if (HorizontalScaling != 1.0f)
                 graphics.ScaleTransform(HorizontalScaling, 1.0f);
 
-            // StringFormat.GenericDefault hands out a fresh instance each call, so changing its
-            // Alignment does not leak into other draws.
-            var textFormat = StringFormat.GenericDefault;
+            // A copy of the default format is changed, so the Alignment does not leak into other
+            // draws on runtimes where GenericDefault is one shared instance (Mono).
+            var textFormat = (StringFormat)StringFormat.GenericDefault.Clone();
             switch (HorizontalAlignment)
             {
                 case HorizontalAlignment.Right:
