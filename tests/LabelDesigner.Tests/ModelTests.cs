@@ -64,5 +64,72 @@ namespace LabelDesigner.Tests
             foreach (var component in read.GetControls()) reordered.MainContainer.AddControl((ILabelComponent)label.GetControls().First(c => c.Equals(component)));
             Assert.Equal(reordered, read);
         }
+    
+        private static CLabel Read(string components)
+        {
+            return new LabelDeserializer().Deserialize("<label width=\"400\" height=\"600\">" + components + "</label>");
+        }
+
+        [Fact]
+        public void RotationReadsAsOneOfTheFourAngles()
+        {
+            CLabel label = Read("<rectangle rotation=\"-90\"/><rectangle rotation=\"-270\"/><rectangle rotation=\"180\"/><rectangle rotation=\"45\"/><rectangle/>");
+            Assert.Equal(new[] { FieldRotation.BOTTOM_UP_270_DEGREES, FieldRotation.ROTATED_90_DEGREES, FieldRotation.INVERTED_180_DEGREES, FieldRotation.NORMAL, FieldRotation.ROTATION_0_DEGREES },
+                label.GetControls().Cast<AComponent>().Select(c => c.Rotation).ToArray());
+            string xml = new LabelSerializer().Serialize(label);
+            Assert.Contains("rotation=\"270\"", xml);
+            Assert.Equal(3, xml.Split(new[] { "rotation=" }, StringSplitOptions.None).Length - 1);
+        }
+
+        [Fact]
+        public void OnlyLinearBarcodeStylesAreAccepted()
+        {
+            var barcode = new CBarcodeCode128();
+            Assert.Throws<ArgumentException>(() => barcode.BarcodeStyle = ABarcode.ZebraBarcodeStyle.QRCode);
+            barcode.BarcodeStyle = ABarcode.ZebraBarcodeStyle.EAN_13;
+            Assert.Equal(ABarcode.ZebraBarcodeStyle.EAN_13, ((ABarcode)barcode.Clone()).BarcodeStyle);
+            Assert.Throws<ArgumentException>(() => barcode.DataSize = 0);
+
+            // A file with a style that is no longer supported loads as Code 128.
+            var read = (ABarcode)Read("<barcode barcodeStyle=\"QRCode\" dataSize=\"8\">@id</barcode>").GetControls().Single();
+            Assert.Equal(ABarcode.ZebraBarcodeStyle.Code128, read.BarcodeStyle);
+            Assert.Equal(8, read.DataSize);
+        }
+
+        [Fact]
+        public void SizesFollowTheirComponents()
+        {
+            Assert.Equal(456, new CLabel(4.567f, 6, 0, 0, 0, 0, PageOrientation.Portrait).Width);
+            Assert.Throws<NotSupportedException>(() => new CStaticText().Width = 5);
+
+            var line = new CLine { Length = 100, Thickness = 2 };
+            line.Width = 150;
+            line.Height = 4;
+            Assert.Equal(new Size(150, 4), new Size(line.Width, line.Height));
+
+            var image = new CImage();
+            Assert.Equal(32, image.Width);
+            image.Width = 64;
+            Assert.Equal(1.0f, image.HorizontalScaling);
+
+            var block = new CVariableTextBlock { Width = 50, Height = 20, Rotation = FieldRotation.ROTATED_90_DEGREES };
+            Assert.Equal(new Size(60, 150), new Size(block.RenderedWidth, block.RenderedHeight));
+        }
+
+        [Fact]
+        public void VariableTextWithASizeReadsAsABlock()
+        {
+            var read = Read("<variableText autoSize=\"true\" font=\"ZEBRA_A\">@a</variableText>" +
+                "<variableText x=\"5\" y=\"9\" font=\"ZEBRA_B\" width=\"120\" height=\"40\" alignment=\"Center\" autoSize=\"false\">@b</variableText>").GetControls();
+
+            var text = Assert.IsType<CVariableText>(read[0]);
+            Assert.Equal(AFontComponent.ZebraFont.ZEBRA_A, text.FontName);
+            var block = Assert.IsType<CVariableTextBlock>(read[1]);
+            Assert.Equal(new Size(120, 40), block.Size);
+            Assert.Equal(System.Windows.Forms.HorizontalAlignment.Center, block.HorizontalAlignment);
+            Assert.Equal(new Point(5, 9), block.Location);
+            Assert.Equal("@b", block.Expression);
+            Assert.False(block.AutoSize);
+        }
     }
 }

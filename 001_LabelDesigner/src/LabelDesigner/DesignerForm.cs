@@ -291,10 +291,10 @@ namespace LabelDesigner {
                     // bottom, so the horizontal pair supplies left and right and the vertical pair
                     // supplies top and bottom.
                     newPage.Margin = new System.Windows.Forms.Padding(
-                            (int)Math.Round(newLabelForm.HorizontalMargins.Width * 100f),
-                            (int)Math.Round(newLabelForm.VerticalMargins.Width * 100f),
-                            (int)Math.Round(newLabelForm.HorizontalMargins.Height * 100f),
-                            (int)Math.Round(newLabelForm.VerticalMargins.Height * 100f));
+                            (int)Math.Round(newLabelForm.HorizontalMargins.Width * 100f, MidpointRounding.AwayFromZero),
+                            (int)Math.Round(newLabelForm.VerticalMargins.Width * 100f, MidpointRounding.AwayFromZero),
+                            (int)Math.Round(newLabelForm.HorizontalMargins.Height * 100f, MidpointRounding.AwayFromZero),
+                            (int)Math.Round(newLabelForm.VerticalMargins.Height * 100f, MidpointRounding.AwayFromZero));
 
                     OpenDocumentTab(fileName, null, newPage);
                 }

@@ -11,6 +11,7 @@ namespace LabelDesigner
     internal class FieldPickerDialog : DialogBase
     {
         private readonly TreeView fieldTree;
+        private string selectedField;
 
         public FieldPickerDialog(IPlugin plugin) : this(plugin, new TreeView { Name = "fieldTree", HideSelection = false })
         {
@@ -29,7 +30,11 @@ namespace LabelDesigner
             }
             fieldTree.ExpandAll();
             okButton.Enabled = false;
-            fieldTree.AfterSelect += (sender, e) => okButton.Enabled = SelectedField != null;
+            fieldTree.AfterSelect += (sender, e) =>
+            {
+                selectedField = e.Node.Tag as string;
+                okButton.Enabled = selectedField != null;
+            };
             fieldTree.NodeMouseDoubleClick += (sender, e) =>
             {
                 if (SelectedField != null)
@@ -40,11 +45,12 @@ namespace LabelDesigner
         }
 
         /// <summary>
-        /// The name of the chosen field, or null while a group or nothing is selected.
+        /// The name of the chosen field, or null while a group or nothing is selected; kept from
+        /// the selection, as the tree may drop it when the dialog closes.
         /// </summary>
         public string SelectedField
         {
-            get { return fieldTree.SelectedNode?.Tag as string; }
+            get { return selectedField; }
         }
     }
 }
