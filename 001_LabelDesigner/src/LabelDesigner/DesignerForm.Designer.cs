@@ -289,9 +289,10 @@ namespace LabelDesigner {
             if (paths == null) {return;}
             foreach (string path in paths) {
                 try {
-                    string xml = LabelApi.IsRemotePath(path) ? LabelApi.GetFileAsync(path).GetAwaiter().GetResult() : File.ReadAllText(path);
+                    bool remote = LabelApi.IsRemotePath(path);
+                    string xml = remote ? LabelApi.GetFileAsync(path).GetAwaiter().GetResult() : File.ReadAllText(path);
                     CLabel label = new Com.Renvonex.Designer.Xml.LabelDeserializer().Deserialize(xml);
-                    string title = LabelApi.IsRemotePath(path) ? path.Substring(LabelApi.RemotePathPrefix.Length) : Path.GetFileName(path);
+                    string title = remote ? path.Substring(LabelApi.RemotePathPrefix.Length) : Path.GetFileName(path);
                     OpenDocumentTab(title, path, label).UpdateSettings.SetSource(xml);
                 } catch (Exception ex) {
                     log.Error("Could not open " + path, ex);

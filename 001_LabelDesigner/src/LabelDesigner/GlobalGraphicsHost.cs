@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using Com.Renvonex.Designer.Components;
-using Com.Renvonex.Designer.Properties;
 using Com.Renvonex.Designer.Xml;
 using Newtonsoft.Json;
 

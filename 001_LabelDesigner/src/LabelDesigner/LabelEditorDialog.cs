@@ -66,18 +66,12 @@ namespace LabelDesigner
         /// </summary>
         internal static IPlugin FindPlugin(string language)
         {
-            return (PluginLoader.Plugins ?? Enumerable.Empty<IPlugin>().ToList())
-                .FirstOrDefault(plugin => plugin.LanguageTypes.Contains(language ?? string.Empty, StringComparer.OrdinalIgnoreCase));
+            return PluginLoader.Plugins?.FirstOrDefault(plugin => plugin.LanguageTypes.Contains(language ?? string.Empty, StringComparer.OrdinalIgnoreCase));
         }
 
         internal Image PreviewImage
         {
             get { return previewPictureBox.Image; }
-        }
-
-        internal string Status
-        {
-            get { return statusLabel.Text; }
         }
 
         /// <summary>

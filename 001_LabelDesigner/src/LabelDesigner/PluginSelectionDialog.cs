@@ -29,7 +29,6 @@ namespace LabelDesigner
 
         private PluginSelectionDialog(DialogMode mode, TableLayoutPanel panel) : base(mode == DialogMode.Open ? "Open from the label cloud" : "Save to the label cloud", panel, new Size(380, mode == DialogMode.Open ? 200 : 110))
         {
-            Mode = mode;
             namesTextBox.Multiline = mode == DialogMode.Open;
             panel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             panel.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
@@ -38,8 +37,6 @@ namespace LabelDesigner
             buttonPanel.Controls.Add(localButton);
             AcceptButton = mode == DialogMode.Open ? null : okButton;
         }
-
-        public DialogMode Mode { get; }
 
         /// <summary>
         /// The remote paths of the names entered.
