@@ -52,7 +52,7 @@ namespace LabelDesigner.Tests
         private static CLabel NewLabel() => new CLabel(4, 6, 0, 0, 0, 0, PageOrientation.Portrait);
 
         [Fact]
-        public void DropAddsTheToolboxComponentAtTheDropPoint()
+        public void DropAddsTheToolboxComponentAtTheDropPoint() => Ui.Run(() =>
         {
             var canvas = new DrivenCanvas(NewLabel());
             canvas.Drop(StringTable.DecodeString(28884), canvas.At(100, 50));
@@ -62,10 +62,10 @@ namespace LabelDesigner.Tests
             Assert.Equal(new Point(92, 42), text.Location);
             Assert.Equal("Text_1", text.Text);
             Assert.Same(text, canvas.SelectedControls.Single());
-        }
+        });
 
         [Fact]
-        public void ClickRubberBandSelectAllAndDelete()
+        public void ClickRubberBandSelectAllAndDelete() => Ui.Run(() =>
         {
             var label = NewLabel();
             var rectangle = new CRectangle { Location = new Point(50, 50), Width = 40, Height = 30 };
@@ -87,10 +87,10 @@ namespace LabelDesigner.Tests
             Assert.Equal(2, canvas.SelectedControls.Count);
             canvas.DeleteSelected();
             Assert.Empty(canvas.LabelComponent.GetControls());
-        }
+        });
 
         [Fact]
-        public void DragMovesTheSelection()
+        public void DragMovesTheSelection() => Ui.Run(() =>
         {
             var label = NewLabel();
             var rectangle = new CRectangle { Location = new Point(50, 50), Width = 40, Height = 30 };
@@ -101,10 +101,10 @@ namespace LabelDesigner.Tests
             canvas.Drag(canvas.At(70, 65), canvas.At(100, 85));
 
             Assert.Equal(new Point(80, 70), rectangle.Location);
-        }
+        });
 
         [Fact]
-        public void HandleResizeStopsAtTheMinimumSize()
+        public void HandleResizeStopsAtTheMinimumSize() => Ui.Run(() =>
         {
             var label = NewLabel();
             var rectangle = new CRectangle { Location = new Point(50, 50), Width = 40, Height = 30 };
@@ -118,10 +118,10 @@ namespace LabelDesigner.Tests
             canvas.Drag(canvas.At(85, 50), canvas.At(85, 200));
             Assert.Equal(1, rectangle.Height);
             Assert.Equal(99, rectangle.Top);
-        }
+        });
 
         [Fact]
-        public void BoundsOfARotatedComponentCoverItsDrawing()
+        public void BoundsOfARotatedComponentCoverItsDrawing() => Ui.Run(() =>
         {
             var label = NewLabel();
             var rectangle = new CRectangle { Location = new Point(100, 100), Width = 40, Height = 30 };
@@ -135,10 +135,10 @@ namespace LabelDesigner.Tests
             Assert.Equal(new Rectangle(canvas.At(60, 70), new Size(40, 30)), canvas.BoundsOf(rectangle));
             rectangle.Rotation = FieldRotation.BOTTOM_UP_270_DEGREES;
             Assert.Equal(new Rectangle(canvas.At(100, 70), new Size(40, 30)), canvas.BoundsOf(rectangle));
-        }
+        });
 
         [Fact]
-        public void PasteIntoTheSameLabelIsOffset()
+        public void PasteIntoTheSameLabelIsOffset() => Ui.Run(() =>
         {
             var label = NewLabel();
             label.MainContainer.AddControl(new CRectangle { Location = new Point(50, 50) });
@@ -156,10 +156,10 @@ namespace LabelDesigner.Tests
             var other = new DrivenCanvas(NewLabel());
             other.PasteSelected();
             Assert.Equal(new Point(50, 50), other.LabelComponent.GetControls().Cast<CRectangle>().Single().Location);
-        }
+        });
 
         [Fact]
-        public void ZoomScalesTheLabelAndTheBounds()
+        public void ZoomScalesTheLabelAndTheBounds() => Ui.Run(() =>
         {
             var label = NewLabel();
             var rectangle = new CRectangle { Location = new Point(100, 100), Width = 40, Height = 30 };
@@ -173,10 +173,10 @@ namespace LabelDesigner.Tests
             canvas.Zoom = 0.5;
             canvas.Refresh();
             Assert.Equal(new Rectangle(canvas.At(50, 50), new Size(20, 15)), canvas.BoundsOf(rectangle));
-        }
+        });
     
         [Fact]
-        public void DoubleClickEditsTheDataFieldOrTheExpression()
+        public void DoubleClickEditsTheDataFieldOrTheExpression() => Ui.Run(() =>
         {
             PluginLoader.Plugins = new System.Collections.Generic.List<IPlugin> { RecordingPlugin.New() };
             var label = NewLabel();
@@ -206,6 +206,6 @@ namespace LabelDesigner.Tests
             }
             Assert.Equal("ship_to", address.AddressIdField);
             Assert.Equal("@new", text.Expression);
-        }
+        });
     }
 }

@@ -42,7 +42,7 @@ namespace LabelDesigner.Tests
         private static TabControl Tabs(DesignerForm form) => Dialogs.Field<TabControl>(form, "bottomTabControl");
 
         [Fact]
-        public void StartOpensTheNamedFilesInTabsAndRegistersThePlugins()
+        public void StartOpensTheNamedFilesInTabsAndRegistersThePlugins() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(new[] { LabelFile("first"), LabelFile("second") }))
             {
@@ -52,10 +52,10 @@ namespace LabelDesigner.Tests
                 var export = Dialogs.Field<ToolStripMenuItem>(form, "exportMenuItem");
                 Assert.Equal("Test (.ZPL)", export.DropDownItems.Cast<ToolStripItem>().Single().Text);
             }
-        }
+        });
 
         [Fact]
-        public void NewBlankLabelCountsTheNameOnlyWhenKept()
+        public void NewBlankLabelCountsTheNameOnlyWhenKept() => Ui.Run(() =>
         {
             int shown = 0;
             using (var form = new DesignerForm(null))
@@ -79,10 +79,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal(400, label.Height);
                 Assert.Equal(new Padding(13, 0, 50, 0), label.Margin);
             }
-        }
+        });
 
         [Fact]
-        public void NewLabelFromAFileOpensItAndAnUnreadableFileOpensNothing()
+        public void NewLabelFromAFileOpensItAndAnUnreadableFileOpensNothing() => Ui.Run(() =>
         {
             string good = LabelFile("source");
             string bad = Path.Combine(folder, "bad.xml");
@@ -105,10 +105,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal(3, answered.Count);
                 Assert.NotEqual(nameof(LabelPickerDialog), answered[2]);
             }
-        }
+        });
 
         [Fact]
-        public void OpenReadsRemoteNamesOrFallsBackToTheFileDialog()
+        public void OpenReadsRemoteNamesOrFallsBackToTheFileDialog() => Ui.Run(() =>
         {
             var label = new CLabel { LabelName = "remote" };
             using (var server = new TestServer((request, body, response) => new LabelSerializer().Serialize(label)))
@@ -142,10 +142,10 @@ namespace LabelDesigner.Tests
                     Assert.Equal(1, Tabs(form).TabCount);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void SaveWritesTheFileOrUploadsTheRemoteOne()
+        public void SaveWritesTheFileOrUploadsTheRemoteOne() => Ui.Run(() =>
         {
             string path = LabelFile("saved");
             using (var server = new TestServer((request, body, response) => { response.StatusCode = 201; return ""; }))
@@ -164,10 +164,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal("PUT /up.xml", request);
                 Assert.Contains("description=\"changed\"", body);
             }
-        }
+        });
 
         [Fact]
-        public void RemoteCheckTellsAMissingFileFromAFailedCheck()
+        public void RemoteCheckTellsAMissingFileFromAFailedCheck() => Ui.Run(() =>
         {
             int status = 200;
             using (var server = new TestServer((request, body, response) => { response.StatusCode = status; return ""; }))
@@ -204,10 +204,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal(500, error.StatusCode);
                 Assert.Equal(new[] { "HEAD /checked.xml", "HEAD /checked.xml", "HEAD /checked.xml" }, server.Requests.Select(r => r.Request));
             }
-        }
+        });
 
         [Fact]
-        public void OptionsReflectAndStoreTheirSettings()
+        public void OptionsReflectAndStoreTheirSettings() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(null))
             {
@@ -226,10 +226,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal(!suppressed, SuppressibleMessageBox.IsSuppressed(StringTable.DecodeString(21807)));
                 suppress.PerformClick();
             }
-        }
+        });
 
         [Fact]
-        public void LabelEditorWorksOnACopyAndShowsThePreview()
+        public void LabelEditorWorksOnACopyAndShowsThePreview() => Ui.Run(() =>
         {
             int proxyPort = new Uri(Environment.GetEnvironmentVariable("http_proxy") ?? throw new InvalidOperationException("Run the tests with tests/run.sh")).Port;
             using (var server = new TestServer((request, body, response) =>
@@ -250,7 +250,7 @@ namespace LabelDesigner.Tests
                 using (var editor = new LabelEditorDialog(copy))
                 {
                     editor.Show();
-                    for (int i = 0; i < 100 && editor.PreviewImage == null; i++)
+                    for (int i = 0; i < 500 && editor.PreviewImage == null; i++)
                     {
                         Application.DoEvents();
                         Thread.Sleep(20);
@@ -262,10 +262,10 @@ namespace LabelDesigner.Tests
                 Assert.Same(plugin, LabelEditorDialog.FindPlugin("MOCA"));
                 Assert.Null(LabelEditorDialog.FindPlugin("SQL"));
             }
-        }
+        });
 
         [Fact]
-        public void TabUnderTheMouseCloses()
+        public void TabUnderTheMouseCloses() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(new[] { LabelFile("one"), LabelFile("two") }))
             {
@@ -275,10 +275,10 @@ namespace LabelDesigner.Tests
                 Dialogs.Call(form, "OnDocumentTabsMouseUp", tabs, new MouseEventArgs(MouseButtons.Middle, 1, first.X + 3, first.Y + 3, 0));
                 Assert.Equal("two.xml", tabs.TabPages.Cast<TabPage>().Single().Text);
             }
-        }
+        });
 
         [Fact]
-        public void UpdateCheckTellsWhetherANewerVersionExists()
+        public void UpdateCheckTellsWhetherANewerVersionExists() => Ui.Run(() =>
         {
             string version = "99.0";
             using (var server = new TestServer((request, body, response) => "{\"version\": \"" + version + "\"}"))
@@ -296,10 +296,10 @@ namespace LabelDesigner.Tests
                     Assert.Equal(new[] { "Update" }, messages);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void ExportAndConnectionsGoToThePlugin()
+        public void ExportAndConnectionsGoToThePlugin() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(new[] { LabelFile("exported") }))
             {
@@ -310,10 +310,10 @@ namespace LabelDesigner.Tests
                 Assert.Contains("^FO20,41^GB41,41,4^FS", plugin.Exports.Single());
                 Assert.Equal(1, plugin.ConnectionDialogs);
             }
-        }
+        });
 
         [Fact]
-        public void AboutShowsThePanelWithItsFourLinks()
+        public void AboutShowsThePanelWithItsFourLinks() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(null))
             {
@@ -329,10 +329,10 @@ namespace LabelDesigner.Tests
                 }
                 Assert.Equal(4, links.First());
             }
-        }
+        });
 
         [Fact]
-        public void ToolboxClickWithoutADragShowsTheHintUntilSuppressed()
+        public void ToolboxClickWithoutADragShowsTheHintUntilSuppressed() => Ui.Run(() =>
         {
             string id = SuppressibleMessageBox.GetSettingId(StringTable.DecodeString(25851));
             GlobalGraphicsHost.SetSetting(id, true);
@@ -355,10 +355,10 @@ namespace LabelDesigner.Tests
                 Assert.Equal(1, shown);
                 Assert.Equal("False", GlobalGraphicsHost.GetSetting(id));
             }
-        }
+        });
 
         [Fact]
-        public void PropertyGridShowsTheSelection()
+        public void PropertyGridShowsTheSelection() => Ui.Run(() =>
         {
             using (var form = new DesignerForm(new[] { LabelFile("selected") }))
             {
@@ -369,7 +369,7 @@ namespace LabelDesigner.Tests
                 document.Canvas.SelectComponent(rectangle);
                 Assert.Same(rectangle, grid.SelectedObject);
             }
-        }
+        });
 
         private static IEnumerable<Control> Flatten(Control control)
         {

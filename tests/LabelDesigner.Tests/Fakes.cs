@@ -50,6 +50,44 @@ namespace LabelDesigner.Tests
         }
     }
 
+    /// <summary>
+    /// Runs window tests on one thread of their own: Mono posts the window continuations of
+    /// async code to the thread that made the first window, so every window lives there.
+    /// </summary>
+    internal static class Ui
+    {
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new System.Threading.Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            }) { IsBackground = true };
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+        }
+
+        public static void Run(Action test)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { test(); }
+                    catch (Exception e) { error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            error?.Throw();
+        }
+    }
+
     internal static class Dialogs
     {
         /// <summary>
@@ -76,10 +114,14 @@ namespace LabelDesigner.Tests
         /// </summary>
         public static T Wait<T>(Task<T> task)
         {
-            for (int i = 0; i < 500 && !task.IsCompleted; i++)
+            for (int i = 0; i < 1000 && !task.IsCompleted; i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
+            }
+            if (!task.IsCompleted)
+            {
+                throw new TimeoutException("The task did not finish in 10 seconds.");
             }
             return task.GetAwaiter().GetResult();
         }

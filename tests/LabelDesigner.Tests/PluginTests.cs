@@ -99,7 +99,7 @@ namespace LabelDesigner.Tests
         }
 
         [Fact]
-        public void ConnectionsSurviveASaveWithTheirPasswordsEncrypted()
+        public void ConnectionsSurviveASaveWithTheirPasswordsEncrypted() => Ui.Run(() =>
         {
             string home = Path.Combine(Path.GetTempPath(), "connections-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
@@ -142,7 +142,7 @@ namespace LabelDesigner.Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
                 if (Directory.Exists(home)) Directory.Delete(home, true);
             }
-        }
+        });
 
         [Fact]
         public void ServerConnectionXmlKeepsOptionalPartsOut()

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace LabelDesigner.Tests
 {
@@ -30,7 +29,9 @@ namespace LabelDesigner.Tests
             Port = port;
             listener.Prefixes.Add("http://*:" + Port + "/");
             listener.Start();
-            Task.Run(Serve);
+            // A thread of its own, so a handler that waits holds up no pool thread of the code
+            // under test.
+            new System.Threading.Thread(Serve) { IsBackground = true }.Start();
         }
 
         public int Port { get; }
@@ -39,12 +40,12 @@ namespace LabelDesigner.Tests
 
         public ConcurrentQueue<(string Request, string Body)> Requests { get; } = new ConcurrentQueue<(string, string)>();
 
-        private async Task Serve()
+        private void Serve()
         {
             while (listener.IsListening)
             {
                 HttpListenerContext context;
-                try { context = await listener.GetContextAsync(); }
+                try { context = listener.GetContext(); }
                 catch (Exception) { return; }
                 string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 Requests.Enqueue((context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery, body));
