@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -380,7 +381,10 @@ namespace App
             // The current values are captured before the controls are cleared, so text typed for a
             // parameter survives a reload when the new command has a parameter with the same name.
             var dictionaryParameter = CreateDictionaryFromParameter();
+            // The old row controls are disposed, so their handles do not pile up over reloads.
+            var oldControls = _parameterPanel.Controls.Cast<Control>().ToList();
             _parameterPanel.Controls.Clear();
+            oldControls.ForEach(control => control.Dispose());
             _parameterPanel.RowCount = 0;
             if (Label != default)
             {

@@ -37,9 +37,8 @@ namespace App
             var arg = obj as ArgumentDefinition;
             if (arg != null)
                 return ArgumentName.CompareTo(arg.ArgumentName);
-            // Any non-ArgumentDefinition, including null, sorts before this one, so comparing two
-            // mixed items is not symmetric.
-            return -1;
+            // Null, and any non-ArgumentDefinition, sorts before this one.
+            return 1;
         }
     }
 }

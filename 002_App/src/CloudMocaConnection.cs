@@ -161,13 +161,12 @@ namespace App {
                                 row.SetField(index, "true".Equals(cellNode.InnerText) ? true : false);
                             }
                             else if (columnType == typeof(double)) {
-                                // double.Parse and int.Parse use the current culture, so the
-                                // decimal separator accepted for double columns depends on the
-                                // machine's regional settings.
-                                row.SetField(index, double.Parse(cellNode.InnerText));
+                                // Numbers are read with the invariant culture, as the server
+                                // writes them, whatever the machine's regional settings.
+                                row.SetField(index, double.Parse(cellNode.InnerText, System.Globalization.CultureInfo.InvariantCulture));
                             }
                             else if (columnType == typeof(int)) {
-                                row.SetField(index, int.Parse(cellNode.InnerText));
+                                row.SetField(index, int.Parse(cellNode.InnerText, System.Globalization.CultureInfo.InvariantCulture));
                             }
                             else if (columnType == typeof(System.Data.DataTable)) {
                                 // A nested result set is read recursively from the cell's
@@ -371,9 +370,8 @@ namespace App {
                 // GetHashCode.
                 return Name.CompareTo(other.Name);
             }
-            // Any other object always sorts after this connection, which makes the ordering
-            // lopsided with mixed types.
-            return -1;
+            // Null, and any other object, sorts before this connection.
+            return 1;
         }
 
         public override bool Equals(Object obj) {
@@ -433,7 +431,7 @@ namespace App {
             // Only the request whose name starts with the resource name is handled; returning null
             // lets other resolution go on.
             if(args.Name.StartsWith(resourceName)) {
-                System.IO.Stream stream = executingAssembly.GetManifestResourceStream(resourceName);
+                using System.IO.Stream stream = executingAssembly.GetManifestResourceStream(resourceName);
                 Byte[] data = StreamDecompressor.Decompress(97, stream);
                 return System.Reflection.Assembly.Load(data);
             }

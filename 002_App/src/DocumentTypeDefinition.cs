@@ -48,7 +48,7 @@ namespace App
             var types = obj as DocumentTypeDefinition;
             if (types != null)
                 return this.Key.CompareTo(types.Key);
-            return -1;
+            return 1;
         }
         /// <summary>
         /// Comparison between document format mapping objects

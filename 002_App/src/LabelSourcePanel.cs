@@ -134,8 +134,8 @@ namespace App
             }
             set
             {
-                // Check if the label really changed.
-                var changed = label.LabelName != value.LabelName;
+                // Check if the label really changed; with no label before, a named label is a change.
+                var changed = label?.LabelName != value.LabelName;
 
                 label = value;
 
@@ -607,6 +607,8 @@ namespace App
                         cbbLabelFormat.DataSource = new BindingSource(_savedDocumentLabelFormat, null);
                         cbbLabelFormat.ValueMember = StringTable.DecodeString(7772);
                         cbbLabelFormat.DisplayMember = string.Empty;
+                        // Unhooked first, so a repeated load forwards each change once.
+                        cbbLabelFormat.SelectedValueChanged -= Changed_Selection;
                         cbbLabelFormat.SelectedValueChanged += Changed_Selection;
                         // This runs on the UI thread, after binding, so the selection applies to
                         // the new items.

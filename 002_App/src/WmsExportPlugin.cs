@@ -221,17 +221,15 @@ namespace App
             foreach (var pair in p)
             {
                 // Each flag becomes a " -w KEY="value" " clause in sorted key order. Backslashes
-                // are doubled so a value ending in a backslash cannot escape the closing quote;
-                // embedded double quotes are left as they are.
-                sb.Append($" -w {pair.Key}=\"{pair.Value.Replace("\\", "\\\\") }\" ");
+                // are doubled and double quotes escaped, so a value cannot end the quoted clause.
+                sb.Append($" -w {pair.Key}=\"{pair.Value.Replace("\\", "\\\\").Replace("\"", "\\\"") }\" ");
             }
 
             if (verbs.Count > 0)
             {
-                // Verbs are joined with commas inside square brackets, and each value gets a
-                // trailing backslash after its backslashes are doubled. For example VERB-a=x\y
-                // gives " [ a=x\\y\ ] ".
-                var verbstring = String.Join(",", verbs.Select(pair => pair.Key + "=" + pair.Value.Replace("\\", "\\\\") + "\\").ToArray());
+                // Verbs are joined with commas inside square brackets, and each value is quoted
+                // as a flag's is. For example VERB-a=x\y gives " [ a="x\\y" ] ".
+                var verbstring = String.Join(",", verbs.Select(pair => pair.Key + "=\"" + pair.Value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"").ToArray());
                 sb.Append($" [ {verbstring} ] ");
             }
 

@@ -74,11 +74,15 @@ namespace LabelDesigner.Tests
         [Fact]
         public void ParseReadsTypedNullableRepeatedAndNestedColumns()
         {
+            // A comma decimal separator on the machine does not change how numbers are read.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             CommandResponse response = CommandResponse.Parse(Reply(0, "ok",
                 "<response><header><column name=\"id\" type=\"I\"/><column name=\"name\" type=\"S\" nullable=\"true\"/><column name=\"name\" type=\"S\"/>" +
                 "<column name=\"flag\" type=\"O\"/><column name=\"when\" type=\"D\"/><column name=\"amount\" type=\"F\"/><column name=\"children\" type=\"R\"/></header>" +
                 "<data><row><field>7</field><field isnull=\"true\"/><field>b</field><field>True</field><field>2001-02-03T04:05:06</field><field>1.5</field>" +
                 "<field><resultset><header><column name=\"x\" type=\"S\"/></header><data><row><field>inner</field></row></data></resultset></field></row></data></response>"));
+            Thread.CurrentThread.CurrentCulture = culture;
 
             Assert.False(response.HasError);
             Assert.Equal("ok", response.StatusMessage);
@@ -177,7 +181,7 @@ namespace LabelDesigner.Tests
 
             var arguments = new SortedSet<ArgumentDefinition> { new ArgumentDefinition { ArgumentName = "QTY" }, new ArgumentDefinition { ArgumentName = "LOT", ArgumentRequired = true } };
             Assert.Equal(new[] { "LOT", "QTY" }, arguments.Select(a => a.ArgumentName));
-            Assert.Equal(-1, arguments.First().CompareTo(null));
+            Assert.Equal(1, arguments.First().CompareTo(null));
         }
     }
 }

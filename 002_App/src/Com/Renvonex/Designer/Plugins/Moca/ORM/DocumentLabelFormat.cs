@@ -141,9 +141,8 @@ namespace Com.Renvonex.Designer.Plugins.Moca.ORM
             var dlf = obj as DocumentLabelFormat;
             if (dlf != null)
                 return this.Key.CompareTo(dlf.Key);
-            // Non-matching types and null sort before this item; the result is not symmetric
-            // across mixed types.
-            return -1;
+            // Null, and any other type, sorts before this item.
+            return 1;
         }
 
         /// <summary>
