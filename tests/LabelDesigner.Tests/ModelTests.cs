@@ -16,7 +16,7 @@ namespace LabelDesigner.Tests
         {
             var label = new CLabel(4, 6, 0, 0, 0, 0, PageOrientation.Portrait) { LabelName = "every", DataCommand = "list things where id = @id", LabelID = Guid.NewGuid() };
             label.MainContainer.AddControl(new CStaticText { Text = "Hello", Location = new Point(10, 10) });
-            label.MainContainer.AddControl(new CVariableText { Expression = "@name", Location = new Point(10, 40) });
+            label.MainContainer.AddControl(new CVariableText { Expression = "@name", Location = new Point(10, 40), AutoSize = false });
             label.MainContainer.AddControl(new CVariableTextBlock { Expression = "@block", Location = new Point(10, 70), Rotation = FieldRotation.ROTATED_90_DEGREES });
             label.MainContainer.AddControl(new CAddressBlock { AddressIdField = "adr_id", Location = new Point(10, 100) });
             label.MainContainer.AddControl(new CBarcodeCode128 { Expression = "@code", Location = new Point(10, 200) });
@@ -35,8 +35,13 @@ namespace LabelDesigner.Tests
             {
                 label.Render(graphics, Point.Empty);
             }
+            label.Margin = new System.Windows.Forms.Padding(1, 2, 3, 4);
+            label.UOM = CLabel.UomType.Millimeters;
+            label.Description = "d";
             var clone = (CLabel)label.Clone();
             Assert.Equal(label, clone);
+            Assert.Contains(clone, new System.Collections.Generic.HashSet<CLabel> { label });
+            Assert.Equal(new object[] { label.Margin, label.UOM, label.Description }, new object[] { clone.Margin, clone.UOM, clone.Description });
             Assert.Equal(8, clone.GetControls().Count);
             Assert.NotSame(label.GetControls()[0], clone.GetControls()[0]);
         }

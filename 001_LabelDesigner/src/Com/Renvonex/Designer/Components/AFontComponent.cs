@@ -147,8 +147,11 @@ namespace Com.Renvonex.Designer.Components
 
             if (FontName == ZebraFont.ZEBRA_B)
             {
-                // Only font B is drawn bold.
-                result = new Font(result, FontStyle.Bold);
+                // Only font B is drawn bold; the regular font it is made from is released.
+                using (Font regular = result)
+                {
+                    result = new Font(regular, FontStyle.Bold);
+                }
             }
 
             return result;
@@ -156,7 +159,7 @@ namespace Com.Renvonex.Designer.Components
 
         internal override void Render(Graphics g, Point locationOffset)
         {
-            Font font = GetWindowsFont(true);
+            using Font font = GetWindowsFont(true);
 
             // Offsets are tripled to match the drawing scale, so an offset of (7, 4) becomes (21,
             // 12).
@@ -195,9 +198,23 @@ namespace Com.Renvonex.Designer.Components
         /// The measurement uses the tripled font, so the result is already at drawing scale; the
         /// stretch factor is applied to the width only.
         /// </summary>
-        private int TextWidth => (int)Math.Round(GlobalGraphicsHost.GlobalGraphics.MeasureString(RenderText, GetWindowsFont(true)).Width * HorizontalScaling);
+        private int TextWidth
+        {
+            get
+            {
+                using (Font font = GetWindowsFont(true))
+                    return (int)Math.Round(GlobalGraphicsHost.GlobalGraphics.MeasureString(RenderText, font).Width * HorizontalScaling);
+            }
+        }
 
-        private int TextHeight => (int)Math.Round(GlobalGraphicsHost.GlobalGraphics.MeasureString(RenderText, GetWindowsFont(true)).Height);
+        private int TextHeight
+        {
+            get
+            {
+                using (Font font = GetWindowsFont(true))
+                    return (int)Math.Round(GlobalGraphicsHost.GlobalGraphics.MeasureString(RenderText, font).Height);
+            }
+        }
 
         public enum ZebraFont : int
         {

@@ -202,7 +202,8 @@ namespace Com.Renvonex.Designer.Components
 
             // The font size is truncated to whole units after scaling by three; the label shows
             // the field name in brackets at the top left.
-            using (Font f = new Font(GetWindowsFont(false).FontFamily, (float)(int)(FontSize * 3f)))
+            using (Font windowsFont = GetWindowsFont(false))
+            using (Font f = new Font(windowsFont.FontFamily, (float)(int)(FontSize * 3f)))
                 graphics.DrawString(string.Format("[{0}]", AddressIdField), f, variableTextBrush,
                     new Point((int)Math.Round(offset.X * 3f), (int)Math.Round((offset.Y + 1) * 3f)));
         }

@@ -69,6 +69,9 @@ namespace Com.Renvonex.Designer.Components
             // Width and Height are already in hundredths here, so they are passed through without
             // the scaling the public constructor applies.
             Init(orig.Width, orig.Height, orig.Margin.Top, orig.Margin.Left, orig.Margin.Right, orig.Margin.Bottom, orig.Orientation);
+            Margin = orig.Margin;
+            UOM = orig.UOM;
+            Description = orig.Description;
             DataCommand = orig.DataCommand;
 			DataCommandLanguage = orig.DataCommandLanguage;
 			LabelID = orig.LabelID;
@@ -156,9 +159,8 @@ namespace Com.Renvonex.Designer.Components
 
 		public override int GetHashCode()
 		{
-			// The hash joins the values into one string and hashes that. Layers contributes only
-			// the dictionary's reference hash, so two labels that compare equal can still hash
-			// differently.
+			// The hash joins the values into one string and hashes that. Layers contributes its
+			// sorted names, as Equals compares the layers by name whatever their order.
 			return String.Join(";",
 					base.GetHashCode(),
 					DataCommand,
@@ -166,7 +168,7 @@ namespace Com.Renvonex.Designer.Components
 					LabelID,
 					LabelName,
 					Orientation,
-					Layers.GetHashCode()
+					string.Join(",", new SortedSet<string>(Layers.Keys))
 					).GetHashCode();
 		}
 		#endregion

@@ -84,7 +84,7 @@ namespace Com.Renvonex.Designer.Components
             }
 
             // Setting Width on a horizontal line changes its Length, on a vertical one its
-            // Thickness; the getter still returns the base value, so reading may not show what was
+            // Thickness; the base getter derives the width from those, so it reads back what was
             // set.
             set
             {

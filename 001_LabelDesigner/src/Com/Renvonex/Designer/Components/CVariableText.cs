@@ -40,9 +40,8 @@ namespace Com.Renvonex.Designer.Components
         {
             if (orig != null)
             {
-                // AutoSize is not copied here, so a copy starts with AutoSize true even when the
-                // original's is false. Equals compares AutoSize, so that copy will not equal its
-                // original.
+                // AutoSize is copied too, as Equals compares it.
+                this.AutoSize = orig.AutoSize;
                 this.BlankWhenNull = orig.BlankWhenNull;
                 this.Expression = orig.Expression;
             }

@@ -146,7 +146,7 @@ namespace Com.Renvonex.Designer.Components
 
         internal override void Render(Graphics graphics, Point offset)
         {
-            Font windowsFont = GetWindowsFont(true);
+            using Font windowsFont = GetWindowsFont(true);
 
             // The offset is scaled by three to match the rendered sizes before the rotation is
             // applied around the block's corner.
@@ -186,9 +186,9 @@ namespace Com.Renvonex.Designer.Components
                     break;
             }
 
-            // The text is clipped to the box and drawn after the horizontal scale, so the scale
-            // also stretches the layout rectangle.
-            graphics.DrawString(RenderText, windowsFont, RenderBrush, new Rectangle(Point.Empty, renderSize), textFormat);
+            // The text is clipped to the box and drawn after the horizontal scale, so the layout
+            // width is divided by the scale to keep the text area the size of the drawn box.
+            graphics.DrawString(RenderText, windowsFont, RenderBrush, new RectangleF(0, 0, renderSize.Width / HorizontalScaling, renderSize.Height), textFormat);
 
             // Reset the graphics transformations
             graphics.ResetTransform();

@@ -57,13 +57,16 @@ namespace Com.Renvonex.Designer.XmlWrappers
 		{
 			get
 			{
-				// Assumes a linear barcode; for any other barcode type this throws a null
-				// reference on both get and set.
-				return (this.Barcode as ALinearBarcode).BarcodeSize;
+				// As for Height, a barcode that is not linear has no size: the default is
+				// written and a read value is ignored.
+				return (this.Barcode as ALinearBarcode)?.BarcodeSize ?? default(ALinearBarcode.ZebraBarcodeSize);
 			}
 			set
 			{
-				(this.Barcode as ALinearBarcode).BarcodeSize = value;
+				if (this.Barcode is ALinearBarcode linearBarcode)
+				{
+					linearBarcode.BarcodeSize = value;
+				}
 			}
 		}
 
@@ -96,11 +99,14 @@ namespace Com.Renvonex.Designer.XmlWrappers
 		{
 			get
 			{
-				return (this.Barcode as ALinearBarcode).HumanReadableEnabled;
+				return (this.Barcode as ALinearBarcode)?.HumanReadableEnabled ?? false;
 			}
 			set
 			{
-				(this.Barcode as ALinearBarcode).HumanReadableEnabled = value;
+				if (this.Barcode is ALinearBarcode linearBarcode)
+				{
+					linearBarcode.HumanReadableEnabled = value;
+				}
 			}
 		}
 
@@ -109,11 +115,14 @@ namespace Com.Renvonex.Designer.XmlWrappers
 		{
 			get
 			{
-				return (this.Barcode as ALinearBarcode).HumanReadablePosition;
+				return (this.Barcode as ALinearBarcode)?.HumanReadablePosition ?? default(ALinearBarcode.HumanReadableStyle);
 			}
 			set
 			{
-				(this.Barcode as ALinearBarcode).HumanReadablePosition = value;
+				if (this.Barcode is ALinearBarcode linearBarcode)
+				{
+					linearBarcode.HumanReadablePosition = value;
+				}
 			}
 		}
 
