@@ -31,10 +31,16 @@ namespace LabelDesigner.Tests
             OnDragDrop(new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
         }
 
-        public void Drag(Point from, Point to)
+        public void Drag(Point from, Point to, bool shift = false)
         {
             OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, from.X, from.Y, 0));
             OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            if (shift)
+            {
+                // Shift pressed once the button is down, and held until the test ends.
+                var message = new Message();
+                ProcessCmdKey(ref message, Keys.ShiftKey | Keys.Shift);
+            }
             OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, (from.X + to.X) / 2, (from.Y + to.Y) / 2, 0));
             // A resize follows the mouse one event late, so the last point is sent twice.
             OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
@@ -43,6 +49,17 @@ namespace LabelDesigner.Tests
         }
 
         public void ClickAt(Point at) => Drag(at, at);
+
+        /// <summary>
+        /// A click with no mouse move between press and release.
+        /// </summary>
+        public void PressAndRelease(Point at)
+        {
+            OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+        }
+
+        public void Hover(Point at) => OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
 
         public Rectangle BoundsOf(ILabelComponent component) => GetComponentBounds(component);
     }
@@ -101,6 +118,36 @@ namespace LabelDesigner.Tests
             canvas.Drag(canvas.At(70, 65), canvas.At(100, 85));
 
             Assert.Equal(new Point(80, 70), rectangle.Location);
+
+            // Shift locks the move to the axis the pointer went further along.
+            canvas.Drag(canvas.At(100, 85), canvas.At(130, 105), shift: true);
+            Assert.Equal(new Point(110, 70), rectangle.Location);
+            // Shift still held after the release: hovering moves nothing.
+            canvas.Hover(canvas.At(100, 200));
+            Assert.Equal(new Point(110, 70), rectangle.Location);
+            Dialogs.Call(canvas, "OnKeyUp", new KeyEventArgs(Keys.ShiftKey));
+
+            // Under zoom, steps of less than a unit add up.
+            canvas.Zoom = 2;
+            canvas.Refresh();
+            canvas.Drag(canvas.At(240, 160), canvas.At(270, 160));
+            Assert.Equal(new Point(125, 70), rectangle.Location);
+        });
+
+        [Fact]
+        public void ClickOnTheSelectionOverAnotherItemKeepsTheSelection() => Ui.Run(() =>
+        {
+            var label = NewLabel();
+            var selected = new CRectangle { Location = new Point(50, 50), Width = 40, Height = 30 };
+            label.MainContainer.AddControl(selected);
+            label.MainContainer.AddControl(new CRectangle { Location = new Point(70, 60), Width = 40, Height = 30 });
+            var canvas = new DrivenCanvas(label);
+            canvas.ClickAt(canvas.At(55, 55));
+            Assert.Same(selected, canvas.SelectedControls.Single());
+
+            canvas.PressAndRelease(canvas.At(80, 70));
+
+            Assert.Same(selected, canvas.SelectedControls.Single());
         });
 
         [Fact]

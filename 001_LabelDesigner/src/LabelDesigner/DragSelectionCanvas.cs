@@ -42,16 +42,16 @@ namespace LabelDesigner
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            // Shift-dragging while anchorComponent is still null would pass null to
-            // GetComponentBounds, since the anchor is set only on a SizeAll press.
-            if (isShiftDragging)
+            // Only a move under way is constrained: the anchor is set on a SizeAll press, and
+            // Shift still held after the button is released must not move the selection.
+            if (isShiftDragging && isMouseDown && Cursor == Cursors.SizeAll)
             {
                 var bounds = GetComponentBounds(anchorComponent);
 
-                // When the pointer has moved less than SnapThreshold horizontally, the move is
-                // locked to the vertical axis; otherwise the selection's Y is pulled back to the
-                // anchor's.
-                if (Distance(dragStartPoint.X, e.X) < SnapThreshold)
+                // When the pointer has moved less than SnapThreshold horizontally, or further
+                // vertically than horizontally, the move is locked to the vertical axis;
+                // otherwise the selection's Y is pulled back to the anchor's.
+                if (Distance(dragStartPoint.X, e.X) < SnapThreshold || Distance(dragStartPoint.Y, e.Y) > Distance(dragStartPoint.X, e.X))
                 {
                     ConstrainDrag(Orientation.Vertical, e);
                 }
@@ -67,9 +67,9 @@ namespace LabelDesigner
                     }
                 }
 
-                // The same test on the other axis, so a small vertical movement locks the move to
-                // horizontal.
-                if (Distance(dragStartPoint.Y, e.Y) < SnapThreshold)
+                // The same test on the other axis, so a small or lesser vertical movement locks the
+                // move to horizontal; a tie goes to horizontal.
+                if (Distance(dragStartPoint.Y, e.Y) < SnapThreshold || Distance(dragStartPoint.X, e.X) >= Distance(dragStartPoint.Y, e.Y))
                 {
                     ConstrainDrag(Orientation.Horizontal, e);
                 }

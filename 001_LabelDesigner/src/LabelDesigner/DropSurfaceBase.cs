@@ -121,6 +121,7 @@ namespace LabelDesigner
 		{
 			base.OnDragLeave(e);
 			isDropIndicatorVisible = false;
+			Invalidate();
 		}
 
 		protected override void OnDragOver(DragEventArgs drgevent)

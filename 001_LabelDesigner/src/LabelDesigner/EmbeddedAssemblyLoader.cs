@@ -35,7 +35,7 @@ namespace LabelDesigner
 			// embedded resource; others return null for normal probing.
 			if (args.Name.StartsWith(text))
 			{
-				Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(text);
+				using Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(text);
 				byte[] rawAssembly = StreamDecompressor.Decompress(97L, manifestResourceStream);
 				return Assembly.Load(rawAssembly);
 			}

@@ -31,7 +31,7 @@ namespace LabelDesigner
             using (ILabelDataClient dataClient = new LabelDataClient())
                 labelData = RemoteClientBase.NormalizeText(await dataClient.GetLabelDataAsync(request, cancellationToken));
 
-            string uploadUrl = this.baseUrl + "/renvoNexUpload.aspx";
+            string uploadUrl = this.baseUrl + "renvoNexUpload.aspx";
             IDictionary<string, string> formFields = new Dictionary<string, string>
             {
                 { "Action", "create_logo" }, { "Blank", "Off" }, { "logoname", "" }, { "filename", "" }, { "return", labelData }, { "storeImage", "" }
@@ -63,14 +63,16 @@ namespace LabelDesigner
                 if (!UploadPathPattern.IsMatch(responseText))
                     throw new Exception("Could not upload image");
                 string uploadedPath = UploadPathPattern.Match(responseText).Groups[1].Value;
-                string previewUrl = this.baseUrl + "/uploadPreview.aspx?Path=" + uploadedPath;
+                string previewUrl = this.baseUrl + "uploadPreview.aspx?Path=" + uploadedPath;
                 HttpMethod previewMethod = HttpMethod.Get;
                 using (HttpRequestMessage previewRequest = new HttpRequestMessage(previewMethod, previewUrl))
                 {
                     stopwatch = Stopwatch.StartNew();
                     using (HttpResponseMessage previewResponse = await Program.HttpRequest(previewRequest, cancellationToken, false))
-                    using (Stream imageStream = await previewResponse.Content.ReadAsStreamAsync()) // get the actual content stream
                     {
+                        // The bitmap reads from its stream for as long as it lives, so it gets an
+                        // in-memory copy of the content that is never closed.
+                        Stream imageStream = new MemoryStream(await previewResponse.Content.ReadAsByteArrayAsync());
                         if (!previewResponse.IsSuccessStatusCode)
                         {
                             throw new Exception(previewResponse.ReasonPhrase);

@@ -63,7 +63,9 @@ namespace LabelDesigner
                 using HttpRequestMessage httpRequest = new HttpRequestMessage(HttpMethod.Post, url);
                 httpRequest.Content = content;
                 using HttpResponseMessage response = await Program.HttpRequest(httpRequest, cancellationToken, false);
-                using Stream stream = await response.Content.ReadAsStreamAsync();
+                // The bitmap reads from its stream for as long as it lives, so it gets an in-memory
+                // copy of the content that is never closed.
+                Stream stream = new MemoryStream(await response.Content.ReadAsByteArrayAsync());
                 // A failed status raises an error carrying the reason phrase instead of decoding
                 // the body as an image.
                 if (!response.IsSuccessStatusCode)

@@ -34,6 +34,8 @@ namespace LabelDesigner
             if (disposed)
                 return;
             if (disposing) {
+                if (m_refControl != null)
+                    m_refControl.Move -= OnTargetMoved;
                 PenCross.Dispose();
                 PenRuller.Dispose();
                 Font.Dispose();
@@ -47,9 +49,10 @@ namespace LabelDesigner
             get { return m_refControl; }
             set
             {
+                // The old target is unhooked, so a target set again is followed once.
+                if (this.m_refControl != null)
+                    this.m_refControl.Move -= OnTargetMoved;
                 this.m_refControl = value;
-                // The handler is never unhooked, so a replaced target keeps a subscription and
-                // keeps this ruler alive.
                 this.m_refControl.Move += OnTargetMoved;
             }
         }

@@ -109,7 +109,7 @@ namespace LabelDesigner
                 foreach (var anchorArea in anchorAreas)
                 {
                     e.Graphics.FillRectangle(Brushes.White, anchorArea);
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), anchorArea);
+                    e.Graphics.DrawRectangle(Pens.Black, anchorArea);
                 }
             }
         }

@@ -314,8 +314,8 @@ namespace LabelDesigner
 									{
 										base.SelectedControls.Clear();
 										base.SelectedControls.Add((ILabelComponent)item2);
-										break;
 									}
+									break;
 								}
 								else
 								{
@@ -359,13 +359,13 @@ namespace LabelDesigner
 				AComponent component = (AComponent)selected;
 				if (orientation == Orientation.Horizontal)
 				{
-					// The step is truncated toward zero, so under zoom above 1, mouse movements of
-					// less than one label unit per event do not move the item.
-					component.Left -= (int)(((float)dragCurrentPoint.X - (float)mouseArgs.X) / Zoom);
+					// The step is the change of the rounded distance from the press point, so under
+					// zoom above 1 the parts of a unit that single events move add up.
+					component.Left += (int)Math.Round(((float)mouseArgs.X - (float)dragStartPoint.X) / Zoom) - (int)Math.Round(((float)dragCurrentPoint.X - (float)dragStartPoint.X) / Zoom);
 				}
 				else
 				{
-					component.Top -= (int)(((float)dragCurrentPoint.Y - (float)mouseArgs.Y) / Zoom);
+					component.Top += (int)Math.Round(((float)mouseArgs.Y - (float)dragStartPoint.Y) / Zoom) - (int)Math.Round(((float)dragCurrentPoint.Y - (float)dragStartPoint.Y) / Zoom);
 				}
 			}
 		}
@@ -418,7 +418,7 @@ namespace LabelDesigner
 		{
 			// Swallows a bare Shift press during a resize, so the key that turns on aspect locking
 			// triggers no command.
-			if (isResizeStarted && keyData == Keys.Shift)
+			if (isResizeStarted && keyData == (Keys.ShiftKey | Keys.Shift))
 			{
 				return true;
 			}

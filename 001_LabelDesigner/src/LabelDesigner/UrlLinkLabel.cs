@@ -11,7 +11,7 @@ namespace LabelDesigner {
 			NormalLinkColor = Color.FromArgb(249, 53, 73);
 			PressedLinkColor = SystemColors.ControlDarkDark;
 		}
-		[System.ComponentModel.DefaultValue(typeof(Color), "0x333333")]
+		[System.ComponentModel.DefaultValue(typeof(Color), "249, 53, 73")]
 		public Color NormalLinkColor {
 			get {
 				return LinkColor;
@@ -21,7 +21,7 @@ namespace LabelDesigner {
 			}
 		}
 
-		[System.ComponentModel.DefaultValue(typeof(Color), "0x000000")]
+		[System.ComponentModel.DefaultValue(typeof(Color), "ControlDarkDark")]
 		public Color PressedLinkColor {
 			get {
 				return ActiveLinkColor;

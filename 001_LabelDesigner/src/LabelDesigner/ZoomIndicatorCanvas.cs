@@ -65,7 +65,7 @@ namespace LabelDesigner
             {
                 const int margin = 10;
                 var text = string.Format(StringTable.DecodeString(39932), (int)System.Math.Round(Zoom * 100));
-                var font = new Font(Font.FontFamily, 16f);
+                using var font = new Font(Font.FontFamily, 16f);
                 var textSize = e.Graphics.MeasureString(text, font);
 
                 var location = new PointF(
