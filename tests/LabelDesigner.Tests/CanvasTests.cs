@@ -33,7 +33,7 @@ namespace LabelDesigner.Tests
 
         public void Drag(Point from, Point to, bool shift = false)
         {
-            OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, from.X, from.Y, 0));
+            Hover(from);
             OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
             if (shift)
             {

@@ -47,11 +47,13 @@ namespace LabelDesigner
             if (isShiftDragging && isMouseDown && Cursor == Cursors.SizeAll)
             {
                 var bounds = GetComponentBounds(anchorComponent);
+                int distanceX = Distance(dragStartPoint.X, e.X);
+                int distanceY = Distance(dragStartPoint.Y, e.Y);
 
                 // When the pointer has moved less than SnapThreshold horizontally, or further
                 // vertically than horizontally, the move is locked to the vertical axis;
                 // otherwise the selection's Y is pulled back to the anchor's.
-                if (Distance(dragStartPoint.X, e.X) < SnapThreshold || Distance(dragStartPoint.Y, e.Y) > Distance(dragStartPoint.X, e.X))
+                if (distanceX < SnapThreshold || distanceY > distanceX)
                 {
                     ConstrainDrag(Orientation.Vertical, e);
                 }
@@ -69,7 +71,7 @@ namespace LabelDesigner
 
                 // The same test on the other axis, so a small or lesser vertical movement locks the
                 // move to horizontal; a tie goes to horizontal.
-                if (Distance(dragStartPoint.Y, e.Y) < SnapThreshold || Distance(dragStartPoint.X, e.X) >= Distance(dragStartPoint.Y, e.Y))
+                if (distanceY < SnapThreshold || distanceX >= distanceY)
                 {
                     ConstrainDrag(Orientation.Horizontal, e);
                 }
