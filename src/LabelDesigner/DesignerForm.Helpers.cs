@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
@@ -157,9 +158,9 @@ namespace LabelDesigner
 
 			public TabPage Page;
 
-			public MethodInvoker ShowPageInvoker;
+			public MethodInvoker ClosePageInvoker;
 
-			public MethodInvoker ShowUpdateInvoker;
+			public MethodInvoker ResetSettingsInvoker;
 
 			internal async Task<bool> CheckRemoteFileAsync()
 			{
@@ -173,10 +174,8 @@ namespace LabelDesigner
 				}
 				if (LabelApi.IsRemotePath(Settings.FilePath))
 				{
-					string text = LabelApi.GetRemoteName(Settings.FilePath);
-					HttpMethod head = HttpMethod.Head;
-					string text2 = LabelApi.BaseUrl + StringTable.DecodeString(56085) + text;
-					using (HttpRequestMessage request = new HttpRequestMessage(head, text2))
+					string remoteName = LabelApi.GetRemoteName(Settings.FilePath);
+					using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Head, LabelApi.BaseUrl + StringTable.DecodeString(56085) + remoteName))
 					{
 						try
 						{
@@ -189,7 +188,7 @@ namespace LabelDesigner
 						{
 							// Only a 404 means the remote file is gone; other API errors propagate
 							// and fault the task.
-							if (ex.StatusCode.GetValueOrDefault() == 404)
+							if (ex.StatusCode.GetValueOrDefault() == (int)HttpStatusCode.NotFound)
 							{
 								return false;
 							}
@@ -222,15 +221,15 @@ namespace LabelDesigner
 				{
 					// Delegates are created once and cached, and InvokeIfRequired marshals to the
 					// form's thread.
-					Program.InvokeIfRequired(Owner, ShowPageInvoker ?? (ShowPageInvoker = new MethodInvoker(EnablePage)));
+					Program.InvokeIfRequired(Owner, ClosePageInvoker ?? (ClosePageInvoker = new MethodInvoker(ClosePage)));
 				}
 				else if (dialogResult == DialogResult.Yes)
 				{
-					Program.InvokeIfRequired(Owner, ShowUpdateInvoker ?? (ShowUpdateInvoker = new MethodInvoker(ResetSettings)));
+					Program.InvokeIfRequired(Owner, ResetSettingsInvoker ?? (ResetSettingsInvoker = new MethodInvoker(ResetSettings)));
 				}
 			}
 
-			internal void EnablePage()
+			internal void ClosePage()
 			{
 				Owner.CloseTabPage(Page, true);
 			}

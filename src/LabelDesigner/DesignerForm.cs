@@ -160,13 +160,13 @@ namespace LabelDesigner {
             EnableSelectionCommands(false);
             RefreshMenus();
             GlobalGraphicsHost.SettingsChanged += new System.EventHandler(OnSettingsChanged);
-            bool showPreviewIllDialogCheck = false;
+            bool showMessages = false;
             try {
                 // A stored value that is not a boolean is ignored, so the flag stays false and the
                 // menu item shows as checked. The menu item shows the reverse of the stored flag.
-                showPreviewIllDialogCheck = bool.Parse(GlobalGraphicsHost.GetSetting(Com.ObneVik.Common.UserInterface.SuppressibleMessageBox.GetSettingId(StringTable.DecodeString(21807)))); }
+                showMessages = bool.Parse(GlobalGraphicsHost.GetSetting(Com.ObneVik.Common.UserInterface.SuppressibleMessageBox.GetSettingId(StringTable.DecodeString(21807)))); }
             catch (System.FormatException) { }
-            suppressMessagesMenuItem.Checked = !showPreviewIllDialogCheck;
+            suppressMessagesMenuItem.Checked = !showMessages;
             // If the stored value cannot be parsed, SnapToObjects keeps its current value, and the
             // menu item below always mirrors whatever value results.
             try { GlobalGraphicsHost.SnapToObjects = bool.Parse(GlobalGraphicsHost.GetSetting(StringTable.DecodeString(25595))); }
@@ -196,8 +196,8 @@ namespace LabelDesigner {
             if (!GlobalGraphicsHost.IsEditingAllowed()) {return;}
             // The editor gets a clone of the active label, so the dialog never changes the open
             // document directly.
-            using (var f = new LabelEditorDialog(GetActiveDocument().Label.Clone() as Com.Renvonex.Designer.Components.CLabel)) {
-                var dr = f.ShowDialog();
+            using (var labelEditorDialog = new LabelEditorDialog(GetActiveDocument().Label.Clone() as Com.Renvonex.Designer.Components.CLabel)) {
+                labelEditorDialog.ShowDialog();
             }
         }
 
@@ -221,7 +221,7 @@ namespace LabelDesigner {
             // The button's Tag names the component to create, so every draggable toolbox button
             // needs a non-null Tag. DoDragDrop blocks until the drop ends, and only then is the
             // source cleared.
-            var d = this.DoDragDrop(new ComponentDescriptor(dragSource.Tag.ToString()), System.Windows.Forms.DragDropEffects.Copy | System.Windows.Forms.DragDropEffects.Link);
+            this.DoDragDrop(new ComponentDescriptor(dragSource.Tag.ToString()), System.Windows.Forms.DragDropEffects.Copy | System.Windows.Forms.DragDropEffects.Link);
             dragSource = null;
         }
 
@@ -235,9 +235,9 @@ namespace LabelDesigner {
         }
 
         void OnNewPageClick(object sender, System.EventArgs e) {
-            using (var addressEditorForm = new NewPageDialog()) {
-                if (addressEditorForm.ShowDialog() != DialogResult.OK) {return;}
-                AddPage(addressEditorForm.UseAddressFile);return;
+            using (var newPageDialog = new NewPageDialog()) {
+                if (newPageDialog.ShowDialog() != DialogResult.OK) {return;}
+                AddPage(newPageDialog.UseAddressFile);return;
             }
         }
 
@@ -246,16 +246,16 @@ namespace LabelDesigner {
             string newTitle = StringTable.DecodeString(25874) + (pageCounter + 1).ToString();
             if (loadAddress) {
                 // Load the Address panel
-                using (var addressFileCreateForm = new LabelPickerDialog()) {
+                using (var labelPickerDialog = new LabelPickerDialog()) {
                     // Cancelling the file picker leaves without a tab and without touching the
                     // counter.
-                    if (addressFileCreateForm.ShowDialog() != DialogResult.OK) {return;}
+                    if (labelPickerDialog.ShowDialog() != DialogResult.OK) {return;}
                     // Any failure to load the chosen file is logged and shown in one fixed
                     // message, and no tab is opened.
                     try {
-                        var newAddressPanel = GlobalGraphicsHost.LoadAddressPanel(addressFileCreateForm.SelectedFile);
+                        var newLabel = GlobalGraphicsHost.LoadAddressPanel(labelPickerDialog.SelectedFile);
                         // Create new tab for the newly created Address Panel
-                        OpenDocumentTab(newTitle, null, newAddressPanel);
+                        OpenDocumentTab(newTitle, null, newLabel);
                     } catch (Exception ex) {
                         const string m = "File not loaded, cannot create new label";
                         log.Error(m, ex);
@@ -274,17 +274,17 @@ namespace LabelDesigner {
                     if (fileName.Equals(newTitle)) {
                         pageCounter += 1;
                     }
-                    System.Printing.PageOrientation printLayout = newLabelForm.Orientation;
+                    System.Printing.PageOrientation orientation = newLabelForm.Orientation;
                     float width = newLabelForm.PageSize.Width;
                     float height = newLabelForm.PageSize.Height;
                     // The dialog gives the paper size portrait-first, so both landscape
                     // orientations swap the sides. A 4 x 6 size in Landscape builds a 6 wide by 4
                     // high page.
-                    if (printLayout == System.Printing.PageOrientation.Landscape || printLayout == System.Printing.PageOrientation.ReverseLandscape) {
+                    if (orientation == System.Printing.PageOrientation.Landscape || orientation == System.Printing.PageOrientation.ReverseLandscape) {
                         width = newLabelForm.PageSize.Height;
                         height = newLabelForm.PageSize.Width;
                     }
-                    var newPage = new Com.Renvonex.Designer.Components.CLabel(width, height, 0, 0, 0, 0, printLayout);
+                    var newPage = new Com.Renvonex.Designer.Components.CLabel(width, height, 0, 0, 0, 0, orientation);
                     newPage.UOM = newLabelForm.Unit;
                     // Margins are scaled by 100 and rounded because Padding only holds ints. A
                     // 0.125 margin becomes 13 and 0.5 becomes 50. Padding takes left, top, right,
@@ -307,13 +307,13 @@ namespace LabelDesigner {
             // turns it off.
             bool askNewFormat = GlobalGraphicsHost.GetSetting<bool>(StringTable.DecodeString(25966), true);
             if (askNewFormat) {
-                using (var addressEditorForm = new PluginSelectionDialog(HasSelection, PluginSelectionDialog.DialogMode.Open)) {
+                using (var pluginSelectionDialog = new PluginSelectionDialog(HasSelection, PluginSelectionDialog.DialogMode.Open)) {
                     // This flag is set before the modal picker opens and is never cleared in this
                     // method.
                     this.isDialogActive = true;
-                    showDialogReturn = addressEditorForm.ShowDialog();
+                    showDialogReturn = pluginSelectionDialog.ShowDialog();
                     if (showDialogReturn == System.Windows.Forms.DialogResult.OK) {
-                        this.LoadFiles(addressEditorForm.FileNames);
+                        this.LoadFiles(pluginSelectionDialog.FileNames);
                         return;
                     }
                 }
