@@ -111,7 +111,7 @@ namespace LabelDesigner
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (IsDesignMode)
+            if (IsMouseEditing)
             {
                 // In design mode, any key combination that includes Shift is consumed here and
                 // never reaches the base handler.

@@ -50,8 +50,8 @@ namespace LabelDesigner
 			Point location = PointToClient(new Point(drgevent.X, drgevent.Y));
 			location.Offset(-LabelWrapper.Location.X, -LabelWrapper.Location.Y);
 			// Divide by zoom to get label units, e.g. 150 client pixels at zoom 1.5 become 100.
-			location.X = (int)Math.Round((float)location.X / Zoom);
-			location.Y = (int)Math.Round((float)location.Y / Zoom);
+			location.X = (int)Math.Round(location.X / Zoom);
+			location.Y = (int)Math.Round(location.Y / Zoom);
 			if (drgevent.Data.GetData(typeof(ComponentDescriptor)) is ComponentDescriptor descriptor)
 			{
 				string componentType = descriptor.ComponentType;

@@ -45,7 +45,7 @@ namespace LabelDesigner
 				{
 					if (file.EndsWith(StringTable.DecodeString(16)))
 					{
-						Assembly assembly = Assembly.LoadFile(Path.GetFullPath(file));
+						Assembly.LoadFile(Path.GetFullPath(file));
 					}
 				}
 			}

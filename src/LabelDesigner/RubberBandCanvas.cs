@@ -25,7 +25,7 @@ namespace LabelDesigner
         {
             base.OnPaint(e);
 
-            if (IsDesignMode)
+            if (IsMouseEditing)
             {
                 // The band is drawn only when no component is being dragged or resized, because
                 // both of those also use the mouse positions.

@@ -10,14 +10,14 @@ namespace LabelDesigner
     /// </summary>
     internal abstract class RulerCanvas : RubberBandCanvas
     {
-        protected readonly RulerControl horizontalGuide
+        protected readonly RulerControl horizontalRuler
             = new RulerControl
             {
                 Orientation = Orientation.Horizontal,
                 Location = new Point(RulerControl.Thickness, 0)
             };
 
-        protected readonly RulerControl verticalGuide
+        protected readonly RulerControl verticalRuler
             = new RulerControl
             {
                 Orientation = Orientation.Vertical,
@@ -32,8 +32,8 @@ namespace LabelDesigner
         {
             base.OnPaint(e);
 
-            horizontalGuide.DrawWithUnit(e, LabelComponent.UOM);
-            verticalGuide.DrawWithUnit(e, LabelComponent.UOM);
+            horizontalRuler.DrawWithUnit(e, LabelComponent.UOM);
+            verticalRuler.DrawWithUnit(e, LabelComponent.UOM);
 
             // Short marks on both rulers follow the pointer, and only while it is inside the
             // client area.
@@ -46,7 +46,7 @@ namespace LabelDesigner
             }
 
             // Fill UL rectangle with solid color (cover both rulers UL corners)
-            e.Graphics.FillRectangle(SystemBrushes.Control, new Rectangle(0, 0, horizontalGuide.Left, verticalGuide.Top));
+            e.Graphics.FillRectangle(SystemBrushes.Control, new Rectangle(0, 0, horizontalRuler.Left, verticalRuler.Top));
         }
 
         public override Com.Renvonex.Designer.Components.CLabel LabelComponent
@@ -57,8 +57,8 @@ namespace LabelDesigner
                 base.LabelComponent = value;
 
                 // Both rulers follow the new label so their scales line up with it.
-                horizontalGuide.Target =
-                    verticalGuide.Target = LabelWrapper;
+                horizontalRuler.Target =
+                    verticalRuler.Target = LabelWrapper;
             }
         }
 
@@ -69,8 +69,8 @@ namespace LabelDesigner
             {
                 base.Zoom = value;
 
-                horizontalGuide.Scale = value;
-                verticalGuide.Scale = value;
+                horizontalRuler.Scale = value;
+                verticalRuler.Scale = value;
             }
         }
 
@@ -79,8 +79,8 @@ namespace LabelDesigner
             base.OnResize(e);
 
             // Each ruler stretches to the far edge, less the offset at its start.
-            horizontalGuide.Width = Width - horizontalGuide.Left;
-            verticalGuide.Height = Height - verticalGuide.Top;
+            horizontalRuler.Width = Width - horizontalRuler.Left;
+            verticalRuler.Height = Height - verticalRuler.Top;
         }
     }
 }

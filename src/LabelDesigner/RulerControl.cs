@@ -14,7 +14,7 @@ namespace LabelDesigner
 
         public static readonly int Thickness = 18;
         private bool disposed = false;
-        private Orientation m_value;
+        private Orientation m_orientation;
         private UomType m_UomType;
         private Control m_refControl;
         private Pen PenCross = new Pen(SystemBrushes.ActiveBorder);
@@ -77,10 +77,10 @@ namespace LabelDesigner
 
         public Orientation Orientation
         {
-            get { return m_value; }
+            get { return m_orientation; }
             set
             {
-                if (value != m_value)
+                if (value != m_orientation)
                 {
                     // Cap cleared first so swapping width and height is not clipped by the old
                     // orientation's limit.
@@ -97,7 +97,7 @@ namespace LabelDesigner
                         MaximumSize = new Size(Thickness, 0);
                     }
                 }
-                m_value = value;
+                m_orientation = value;
             }
         }
 

@@ -268,7 +268,7 @@ namespace LabelDesigner
             // stays valid.
             foreach (var control in SelectedControls)
             {
-                var delSuccess = LabelComponent.MainContainer.GetControls().Remove((AComponent) control);
+                LabelComponent.MainContainer.GetControls().Remove((AComponent) control);
             }
 
             SelectedControls.Clear();

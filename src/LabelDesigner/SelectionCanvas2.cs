@@ -87,8 +87,8 @@ namespace LabelDesigner
 						}
 						// The offset is measured from the press point and divided by zoom, e.g. 30
 						// pixels at zoom 2 gives 15 label units.
-						int deltaX = (int)Math.Round(((float)dragCurrentPoint.X - (float)dragStartPoint.X) / Zoom);
-						int deltaY = (int)Math.Round(((float)dragCurrentPoint.Y - (float)dragStartPoint.Y) / Zoom);
+						int deltaX = (int)Math.Round((dragCurrentPoint.X - dragStartPoint.X) / Zoom);
+						int deltaY = (int)Math.Round((dragCurrentPoint.Y - dragStartPoint.Y) / Zoom);
 						// Shift keeps the aspect of images only, and only when Shift is the sole
 						// modifier.
 						bool keepAspect = ModifierKeys == Keys.Shift && component is CImage;
@@ -289,7 +289,7 @@ namespace LabelDesigner
 							Rectangle rectangle = GetComponentBounds(item);
 							if (r.Contains(rectangle))
 							{
-								base.SelectedControls.Add((ILabelComponent)item);
+								base.SelectedControls.Add(item);
 							}
 						}
 					}
@@ -300,20 +300,20 @@ namespace LabelDesigner
 					else
 					{
 						bool found = false;
-						foreach (AComponent item2 in LabelComponent.MainContainer.GetControls())
+						foreach (AComponent item in LabelComponent.MainContainer.GetControls())
 						{
-							Rectangle rectangle2 = GetComponentBounds(item2);
-							if (rectangle2.Contains(e.Location))
+							Rectangle rectangle = GetComponentBounds(item);
+							if (rectangle.Contains(e.Location))
 							{
 								found = true;
 								// A plain click on an item that is already selected keeps the
 								// whole selection, so a group can then be dragged.
 								if (ModifierKeys != Keys.Control)
 								{
-									if (!base.SelectedControls.Contains((ILabelComponent)item2))
+									if (!base.SelectedControls.Contains(item))
 									{
 										base.SelectedControls.Clear();
-										base.SelectedControls.Add((ILabelComponent)item2);
+										base.SelectedControls.Add(item);
 									}
 									break;
 								}
@@ -321,13 +321,13 @@ namespace LabelDesigner
 								{
 									// Ctrl toggles the first item under the cursor in or out of
 									// the selection.
-									if (base.SelectedControls.Contains((ILabelComponent)item2))
+									if (base.SelectedControls.Contains(item))
 									{
-										base.SelectedControls.Remove((ILabelComponent)item2);
+										base.SelectedControls.Remove(item);
 									}
 									else
 									{
-										base.SelectedControls.Add((ILabelComponent)item2);
+										base.SelectedControls.Add(item);
 									}
 									break;
 								}
@@ -361,11 +361,11 @@ namespace LabelDesigner
 				{
 					// The step is the change of the rounded distance from the press point, so under
 					// zoom above 1 the parts of a unit that single events move add up.
-					component.Left += (int)Math.Round(((float)mouseArgs.X - (float)dragStartPoint.X) / Zoom) - (int)Math.Round(((float)dragCurrentPoint.X - (float)dragStartPoint.X) / Zoom);
+					component.Left += (int)Math.Round((mouseArgs.X - dragStartPoint.X) / Zoom) - (int)Math.Round((dragCurrentPoint.X - dragStartPoint.X) / Zoom);
 				}
 				else
 				{
-					component.Top += (int)Math.Round(((float)mouseArgs.Y - (float)dragStartPoint.Y) / Zoom) - (int)Math.Round(((float)dragCurrentPoint.Y - (float)dragStartPoint.Y) / Zoom);
+					component.Top += (int)Math.Round((mouseArgs.Y - dragStartPoint.Y) / Zoom) - (int)Math.Round((dragCurrentPoint.Y - dragStartPoint.Y) / Zoom);
 				}
 			}
 		}
@@ -384,7 +384,7 @@ namespace LabelDesigner
 		/// <summary>
 		/// The canvas is editing a label with the mouse button held down.
 		/// </summary>
-		protected bool IsDesignMode
+		protected bool IsMouseEditing
 		{
 			get { return LabelWrapper != null && isMouseDown; }
 		}
