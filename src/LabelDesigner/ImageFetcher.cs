@@ -42,8 +42,7 @@ namespace LabelDesigner
             {
                 string responseText;
                 Stopwatch stopwatch;
-                HttpMethod uploadMethod = HttpMethod.Post;
-                using (HttpRequestMessage uploadRequest = new HttpRequestMessage(uploadMethod, uploadUrl))
+                using (HttpRequestMessage uploadRequest = new HttpRequestMessage(HttpMethod.Post, uploadUrl))
                 {
                     uploadRequest.Content = formContent;
                     stopwatch = Stopwatch.StartNew();
@@ -57,15 +56,13 @@ namespace LabelDesigner
                     }
                     stopwatch.Stop();
                     Log.Debug(String.Format("Upload {0} ms", stopwatch.ElapsedMilliseconds));
-                    stopwatch = null;
                 }
 
                 if (!UploadPathPattern.IsMatch(responseText))
                     throw new Exception("Could not upload image");
                 string uploadedPath = UploadPathPattern.Match(responseText).Groups[1].Value;
                 string previewUrl = this.baseUrl + "uploadPreview.aspx?Path=" + uploadedPath;
-                HttpMethod previewMethod = HttpMethod.Get;
-                using (HttpRequestMessage previewRequest = new HttpRequestMessage(previewMethod, previewUrl))
+                using (HttpRequestMessage previewRequest = new HttpRequestMessage(HttpMethod.Get, previewUrl))
                 {
                     stopwatch = Stopwatch.StartNew();
                     using (HttpResponseMessage previewResponse = await Program.HttpRequest(previewRequest, cancellationToken, false))

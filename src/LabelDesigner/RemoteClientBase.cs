@@ -49,7 +49,7 @@ namespace LabelDesigner
         #region 代码实现IDispose
         private bool disposed;
 
-        protected virtual void Dispose2(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (!this.disposed)
             {
@@ -59,7 +59,7 @@ namespace LabelDesigner
 
         public void Dispose()
         {
-            this.Dispose2(true);
+            this.Dispose(true);
             GC.SuppressFinalize(this);
         }
         #endregion
