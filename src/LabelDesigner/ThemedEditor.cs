@@ -22,15 +22,14 @@ namespace LabelDesigner
 
                 if (value)
                 {
-                    // Style 32 is Scintilla's default style, so these colors set the base
-                    // background and text.
-                    Styles[32].BackColor = SystemColors.Window;
-                    Styles[32].ForeColor = SystemColors.ControlText;
+                    // The default style's colors are the base background and text.
+                    Styles[Style.Default].BackColor = SystemColors.Window;
+                    Styles[Style.Default].ForeColor = SystemColors.ControlText;
                 }
                 else
                 {
-                    Styles[32].BackColor = SystemColors.Control;
-                    Styles[32].ForeColor = SystemColors.GrayText;
+                    Styles[Style.Default].BackColor = SystemColors.Control;
+                    Styles[Style.Default].ForeColor = SystemColors.GrayText;
                 }
             }
         }

@@ -43,11 +43,10 @@ namespace LabelDesigner {
 		}
 		protected override void OnLinkClicked(LinkLabelLinkClickedEventArgs e) {
 			base.OnLinkClicked(e);
-			string eventName = StringTable.DecodeString(36088);
 			Control container = GlobalGraphicsHost.FindContainer(this);
 			// Logs the containing control's name joined to this control's name; with no container
 			// the prefix is null, which concatenates as nothing.
-			LabelApi.TrackEvent(eventName, ((container == null ? null : (container.Name)) + StringTable.DecodeString(36097)) + this.Name, null, default(int?));
+			LabelApi.TrackEvent(StringTable.DecodeString(36088), ((container == null ? null : (container.Name)) + StringTable.DecodeString(36097)) + this.Name, null, default(int?));
 			// Empty or null URL still logs the click but opens nothing.
 			if (!string.IsNullOrEmpty(URL)) {
 				OpenUrl(URL);
