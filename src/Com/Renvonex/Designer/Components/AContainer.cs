@@ -35,7 +35,7 @@ namespace Com.Renvonex.Designer.Components
                 {
                     AComponent orig_child_comp = (AComponent)orig_child;
 
-                    controls.Add((ILabelComponent)(orig_child_comp.Clone() as AComponent));
+                    controls.Add(orig_child_comp.Clone() as AComponent);
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace Com.Renvonex.Designer.Components
             {
                 // Styles other than Code128 still get a Code128 element here, with the chosen
                 // style kept on it after the user is told.
-                var barcodeResult = MessageBox.Show("The .NET rendering engine does not support the currently selected barcode style. If you restart the application it will revert to the default style.", "Unsupported Renderer", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show("The .NET rendering engine does not support the currently selected barcode style. If you restart the application it will revert to the default style.", "Unsupported Renderer", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                 barcode = new CBarcodeCode128();
                 barcode.BarcodeStyle = style;
