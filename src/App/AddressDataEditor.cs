@@ -241,8 +241,7 @@ namespace App
         {
             if (_bindingSourceCollectionMocaCommands.Current is ServerConnection mocaCommand)
             {
-                var httpClientMoca = new ApiClient(mocaCommand.URL, mocaCommand.SuppressCertificateValidation);
-                using (httpClientMoca)
+                using (var httpClientMoca = new ApiClient(mocaCommand.URL, mocaCommand.SuppressCertificateValidation))
                 {
                     #region Login to MOCA
                     var userId = mocaCommand.UserId;
@@ -263,7 +262,7 @@ namespace App
                     // The connection keeps the entered credentials only after LoginAsync returns
                     // without throwing. A failed login leaves the saved user and password as they
                     // were.
-                    _ = await httpClientMoca.LoginAsync(userId, password, cancellationToken).ConfigureAwait(continueOnCapturedContext: true);
+                    await httpClientMoca.LoginAsync(userId, password, cancellationToken).ConfigureAwait(continueOnCapturedContext: true);
                     mocaCommand.UserId = userId;
                     mocaCommand.Password = password;
                     #endregion
@@ -393,7 +392,7 @@ namespace App
                     // Each parameter fills one row of three cells in this order: label, text box,
                     // check box. GetNextControl in the handlers relies on the check box directly
                     // following its text box.
-                    _ = _parameterPanel.RowCount++;
+                    _parameterPanel.RowCount++;
                     var labelParameterMoca = new Label { Text = parameterMoca, Anchor = AnchorStyles.Right, AutoSize = true };
                     _parameterPanel.Controls.Add(labelParameterMoca);
                     var textBoxParameterValue = new CueBannerTextBox { CueBanner = parameterMoca, Anchor = AnchorStyles.Left | AnchorStyles.Right, Tag = parameterMoca };
@@ -413,7 +412,7 @@ namespace App
                 }
                 // One extra row is kept after the parameters so the last real row is not
                 // stretched.
-                _ = _parameterPanel.RowCount++; //  reserve for the spacer 
+                _parameterPanel.RowCount++; //  reserve for the spacer 
             }
             foreach (Control control in _parameterPanel.Controls)
             {

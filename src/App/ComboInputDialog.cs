@@ -46,12 +46,12 @@ namespace App {
 		void MocaVariablesPromptForm_FormClosing(object sender, FormClosingEventArgs e) {
 			if(DialogResult == DialogResult.OK) {
 				if(String.IsNullOrWhiteSpace(variableNameComboBox.Text)) {
-					var result = MessageBox.Show("Please enter a variable name first.", null,
+					MessageBox.Show("Please enter a variable name first.", null,
 						MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					e.Cancel = true;
 				}
 				if(String.IsNullOrWhiteSpace(variableValueTextBox.Text)) {
-					var result = MessageBox.Show("You must have a value for the variable.", null,
+					MessageBox.Show("You must have a value for the variable.", null,
 						MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					e.Cancel = true;
 				}

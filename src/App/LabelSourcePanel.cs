@@ -110,8 +110,7 @@ namespace App
                         // availableVersion only ever moves upward. It starts at the minimum from
                         // the string table and is replaced only by a strictly greater published
                         // version. For example, 2.3 replaces 2.1, but 2.0 leaves 2.1 in place.
-                        var toUpdate = (result > availableVersion);
-                        if (toUpdate)
+                        if (result > availableVersion)
                         {
                             availableVersion = result;
                         }
@@ -440,14 +439,14 @@ namespace App
                             try
                             {
                                 // New external document type not loaded before.
-                                var response2 = await client.ExecuteViewAsync($"LIST_EXTERNAL_DOC_TYPE_ARGUMENTS {documentLabelFormat.DocumentType}{StringTable.DecodeString(166)}", cancellationToken, null);
+                                var argumentsResponse = await client.ExecuteViewAsync($"LIST_EXTERNAL_DOC_TYPE_ARGUMENTS {documentLabelFormat.DocumentType}{StringTable.DecodeString(166)}", cancellationToken, null);
 
-                                foreach (DataRow row2 in response2.ResponseData.Rows)
+                                foreach (DataRow argumentRow in argumentsResponse.ResponseData.Rows)
                                 {
                                     ArgumentDefinition docTypeParameter = new ArgumentDefinition()
                                     {
-                                        ArgumentName = row2.Field<string>(StringTable.DecodeString(13133)),
-                                        ArgumentRequired = row2.Field<int>(StringTable.DecodeString(13156)) == 1
+                                        ArgumentName = argumentRow.Field<string>(StringTable.DecodeString(13133)),
+                                        ArgumentRequired = argumentRow.Field<int>(StringTable.DecodeString(13156)) == 1
                                     };
 
                                     docTypeParameters.Add(docTypeParameter);
@@ -525,7 +524,7 @@ namespace App
                 // Clone raises this handler again, this time with Solid unchecked.
                 if (parsedVersion < minLabelZoomVersion)
                 {
-                    DialogResult r = MessageBox.Show(string.Format("You are using LabelZoom version {0}. For the 'Solid' integration option version {0} or higher is required.", minLabelZoomVersion), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(string.Format("You are using LabelZoom version {0}. For the 'Solid' integration option version {0} or higher is required.", minLabelZoomVersion), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     rdbnClone.Checked = true;
                     rdbnClone.Focus();
                     return;
@@ -534,9 +533,9 @@ namespace App
                 // Solid needs a label name, because formats are matched to labels by name.
                 if (string.IsNullOrEmpty(label.LabelName))
                 {
-                    DialogResult r = MessageBox.Show("You must have a label specified for the 'Solid' integration option.", null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("You must have a label specified for the 'Solid' integration option.", null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     rdbnClone.Checked = true;
-                    bool r1 = rdbnClone.Focus();
+                    rdbnClone.Focus();
                     return;
                 }
 
@@ -643,9 +642,9 @@ namespace App
                         {
                             cbbLabelFormat.SelectedItem = documentLabelFormat;
 
-                            // Mode values below 2 are not pass-through, matching the 2-or-0 value
-                            // SaveLabelFormat writes. The user is offered to convert the format.
-                            if ((int)documentLabelFormat.Mode < 2)
+                            // Modes below Enterprise are not pass-through, matching the Enterprise-or-Off
+                            // value SaveLabelFormat writes. The user is offered to convert the format.
+                            if (documentLabelFormat.Mode < DocumentLabelFormat.ZaltaVikMode.Enterprise)
                             {
                                 if (MessageBox.Show(StringTable.DecodeString(5951), null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
@@ -683,8 +682,8 @@ namespace App
                     dialog.LabelName = documentLabelFormat.LabelFormat;
                     dialog.Description = documentLabelFormat.Description;
                     dialog.DataCommand = documentLabelFormat.DataCommand;
-                    // Any mode value of 2 or more is treated as pass-through.
-                    dialog.IsPassThrough = (int)documentLabelFormat.Mode >= 2;
+                    // Enterprise and any later mode are treated as pass-through.
+                    dialog.IsPassThrough = documentLabelFormat.Mode >= DocumentLabelFormat.ZaltaVikMode.Enterprise;
 
                     // Check if there's any parameters declared for that document type and populate it in the dialog.
                     foreach (KeyValuePair<string, DocumentTypeDefinition> externalDocType in _externalDocTypes)
@@ -750,7 +749,7 @@ namespace App
                     { StringTable.DecodeString(12930), dialog.LabelName },
                     { StringTable.DecodeString(12943), dialog.DocumentTypeId },
                     { StringTable.DecodeString(12958), dialog.Description },
-                    { StringTable.DecodeString(12971), dialog.IsPassThrough ? 2 : 0 },
+                    { StringTable.DecodeString(12971), (int)(dialog.IsPassThrough ? DocumentLabelFormat.ZaltaVikMode.Enterprise : DocumentLabelFormat.ZaltaVikMode.Off) },
                     { StringTable.DecodeString(12986), dialog.DataCommand },
                     { StringTable.DecodeString(13178), argNames.ToString() }
                 };
@@ -782,7 +781,7 @@ namespace App
 
             // With no format selected, there is nothing to edit, so the user gets a warning
             // instead of an empty dialog.
-            DialogResult r = MessageBox.Show(StringTable.DecodeString(6357), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            MessageBox.Show(StringTable.DecodeString(6357), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>

@@ -154,7 +154,7 @@ namespace App
             get
             {
                 SortedSet<String> types = new SortedSet<String>();
-                types.Add("WMS (.POF)");
+                types.Add(ExportTypeName);
                 return types;
             }
         }
@@ -177,10 +177,10 @@ namespace App
             // The command is the formatted parameters, then a string-table fragment, then the
             // label's own command, then a closing fragment. If parameters is null,
             // FormatParameters throws before any request is sent.
-            var MyTask = await client.Execute(FormatParameters(parameters) + StringTable.DecodeString(11441) + label.DataCommand + StringTable.DecodeString(11448), null);
+            var response = await client.Execute(FormatParameters(parameters) + StringTable.DecodeString(11441) + label.DataCommand + StringTable.DecodeString(11448), null);
             // Only the response table is added. If the call returns no result, reading
             // ResponseData throws NullReferenceException.
-            dataSet.Tables.Add(MyTask.ResponseData);
+            dataSet.Tables.Add(response.ResponseData);
             
             return dataSet;
         }
@@ -190,7 +190,7 @@ namespace App
         {
             // Both dictionaries are sorted, so the same input always gives the same command text,
             // whatever order the caller's dictionary enumerates in.
-            IDictionary<string, string> p = new SortedDictionary<string, string>();
+            IDictionary<string, string> flags = new SortedDictionary<string, string>();
 
             IDictionary<string, string> verbs = new SortedDictionary<string, string>();
 
@@ -205,7 +205,7 @@ namespace App
                     // Replace removes every "FLAG-" in the key, not just the prefix, so
                     // "FLAG-X-FLAG-Y" becomes "X-Y".
                     string key = kvp.Key.Replace("FLAG-", "").ToUpper();
-                    p.Add(key, kvp.Value);
+                    flags.Add(key, kvp.Value);
                 }
                 else if (kvp.Key.StartsWith("VERB-"))
                 {
@@ -218,7 +218,7 @@ namespace App
             }
 
             var sb = new StringBuilder();
-            foreach (var pair in p)
+            foreach (var pair in flags)
             {
                 // Each flag becomes a " -w KEY="value" " clause in sorted key order. Backslashes
                 // are doubled and double quotes escaped, so a value cannot end the quoted clause.
@@ -261,23 +261,23 @@ namespace App
         {
             // This is an ordinal, case-sensitive comparison with the only name that ExportTypes
             // reports.
-            if (!"WMS (.POF)".Equals(exportType))
+            if (!ExportTypeName.Equals(exportType))
             {
                 throw new ArgumentException("Export type is incorrect! Expecting \"WMS (.POF)\"");
             }
 
             string filename = string.Empty;
 
-            using (SaveFileDialog openFileDialog = new SaveFileDialog())
+            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
             {
-                openFileDialog.Filter = "SGML files (*.pof)|*.pof";
+                saveFileDialog.Filter = "SGML files (*.pof)|*.pof";
                 // Cancelling the dialog returns false before any ZPL is generated, and nothing is
                 // written.
-                if (openFileDialog.ShowDialog() != DialogResult.OK)
+                if (saveFileDialog.ShowDialog() != DialogResult.OK)
                 {
                     return false;
                 }
-                filename = openFileDialog.FileName;
+                filename = saveFileDialog.FileName;
             }
 
             // One empty field name is passed to LabelToZpl.
