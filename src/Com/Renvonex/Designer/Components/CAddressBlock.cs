@@ -142,7 +142,7 @@ namespace Com.Renvonex.Designer.Components
         {
             // Width is 180 points scaled by font and horizontal scaling: font 10 at scaling 1.5
             // gives 270.
-            var widthPt = (int)System.Math.Round(SAMPLE_WIDTH_PT * (FontSize / 10f) * HorizontalScaling);
+            var widthPt = (int)System.Math.Round(SAMPLE_WIDTH_PT * (FontSize / DEFAULT_FONT_SIZE) * HorizontalScaling);
 
             // Three base rows, one more each for contact name and country; height grows in thirds,
             // so five rows at font 10 give round(62 * 5/3) = 103.
@@ -152,7 +152,7 @@ namespace Com.Renvonex.Designer.Components
             if (ShowCountry)
                 lineCount += 1;
 
-            var heightPt = (int)System.Math.Round(SAMPLE_HEIGHT_PT * (FontSize / 10f) * (lineCount / 3f));
+            var heightPt = (int)System.Math.Round(SAMPLE_HEIGHT_PT * (FontSize / DEFAULT_FONT_SIZE) * (lineCount / 3f));
 
             return new Size(widthPt, heightPt);
         }
@@ -165,7 +165,7 @@ namespace Com.Renvonex.Designer.Components
             {
                 // Row step from the font size; each drawn row moves the next one down by this
                 // amount.
-                var l = CalculateRenderedHeight(LINE_STEP_PTS);
+                var lineStep = CalculateRenderedHeight(LINE_STEP_PTS);
 
                 graphics.DrawRectangle(sampleboxPen, new Rectangle(new Point(
                     (int)Math.Round(offset.X * 3f),
@@ -174,29 +174,29 @@ namespace Com.Renvonex.Designer.Components
                     (int)Math.Round(sampleSize.Height * 3f))));
 
                 // Bars start 6 units in from the left and 8 down from the top of the box.
-                int currentY = 6;
-                int padTop = currentY + 2;
+                int padLeft = 6;
+                int padTop = padLeft + 2;
 
                 // Draw elements.
                 if (ShowContactName)
                 {
-                    DrawLineElements(graphics, new Point(offset.X + currentY, offset.Y + padTop), new int[] { 40, 40 });
-                    padTop += l;
+                    DrawLineElements(graphics, new Point(offset.X + padLeft, offset.Y + padTop), new int[] { 40, 40 });
+                    padTop += lineStep;
                 }
 
                 // Street, city and postal rows are always drawn; the contact and country rows
                 // follow their flags, matching the row count in GetSampleSize.
-                DrawLineElements(graphics, new Point(offset.X + currentY, offset.Y + padTop), new int[] { 80, 40 });
-                padTop += l;
+                DrawLineElements(graphics, new Point(offset.X + padLeft, offset.Y + padTop), new int[] { 80, 40 });
+                padTop += lineStep;
 
-                DrawLineElements(graphics, new Point(offset.X + currentY, offset.Y + padTop), new int[] { 30, 50, 10 });
-                padTop += l;
-                DrawLineElements(graphics, new Point(offset.X + currentY, offset.Y + padTop), new int[] { 50, 20, 30 });
-                padTop += l;
+                DrawLineElements(graphics, new Point(offset.X + padLeft, offset.Y + padTop), new int[] { 30, 50, 10 });
+                padTop += lineStep;
+                DrawLineElements(graphics, new Point(offset.X + padLeft, offset.Y + padTop), new int[] { 50, 20, 30 });
+                padTop += lineStep;
 
                 if (ShowCountry)
                 {
-                    DrawLineElements(graphics, new Point(offset.X + currentY, offset.Y + padTop), new int[] { 20 });
+                    DrawLineElements(graphics, new Point(offset.X + padLeft, offset.Y + padTop), new int[] { 20 });
                 }
             }
 
@@ -236,7 +236,7 @@ namespace Com.Renvonex.Designer.Components
 
         private int CalculateRenderedHeight(int heightPt)
         {
-            return (int)Math.Round(heightPt * (FontSize / 10f));
+            return (int)Math.Round(heightPt * (FontSize / DEFAULT_FONT_SIZE));
         }
 
         protected override System.Drawing.Brush RenderBrush => System.Drawing.Brushes.Black;
